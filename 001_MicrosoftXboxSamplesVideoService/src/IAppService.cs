@@ -1,0 +1,21 @@
+namespace Microsoft.Xbox.Samples.Video.Services
+{
+    using Microsoft.Xbox.Samples.Video.Common.Helpers;
+    using Microsoft.Xbox.Services;
+
+    /// <summary>
+    /// IAppService Interface
+    /// </summary>
+    public interface IAppService
+    {
+        /// <summary>
+        /// Start service
+        /// </summary>
+        void StartService();
+
+        /// <summary>
+        /// Stop Service
+        /// </summary>
+        void StopService();
+    }
+}
