@@ -37,7 +37,7 @@ namespace Microsoft.Xbox.Samples.Video.Common.Helpers
         /// <summary>
         /// The first check happens only after one interval, even if the guide is already hidden.
         /// </summary>
-        public static void BeginInvokeWhenGuideNotVisible(Delegate actionToInvoke, object[] args)
+        public static void BeginInvokeWhenGuideNotVisible(Delegate actionToInvoke, params object[] args)
         {
             DispatcherTimerHelper.On(
                 new TimeSpan(0, 0, 0, 0, BeginInvokeWhenGuideNotVisibleIntervalInMilliseconds),

@@ -135,7 +135,7 @@ namespace Microsoft.Xbox.Samples.Video.Common.Merge
             foreach (var property in oldCopy.GetType().GetProperties().Where(p => p.GetGetMethod() != null && p.GetSetMethod() != null))
             {
                 // check if the property is IList, because a direct assign would force a full full copy
-                if (property.PropertyType.IsAssignableFrom(typeof(IList)))
+                if (typeof(IList).IsAssignableFrom(property.PropertyType))
                 {
                     // strong cast old property to List
                     var oldList = (IList)property.GetValue(oldCopy, null);

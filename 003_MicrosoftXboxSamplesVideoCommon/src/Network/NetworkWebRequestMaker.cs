@@ -203,9 +203,9 @@ namespace Microsoft.Xbox.Samples.Video.Common.Network
 
                                 stream.Close();
                                 sr.Close();
-                                // On a MemoryStream, Close still leaves ToArray usable, but
-                                // seeking and further reads will throw.
-                                outputStream.Close();
+                                // The copy stays open and is rewound, so the receiver reads it from
+                                // the start.
+                                outputStream.Position = 0;
 
                                 actionToInvokeWhenResultIsAvailable(outputStream);
                             }

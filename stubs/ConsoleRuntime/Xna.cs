@@ -1,0 +1,313 @@
+// Stands in for the console's XNA game services: the Guide and its message boxes, and per-player storage
+// containers kept in folders beside the app. Dialogs stay open until the console answers them.
+namespace Microsoft.Xna.Framework
+{
+    /// <summary>
+    /// A controller index.
+    /// </summary>
+    public enum PlayerIndex
+    {
+        One,
+        Two,
+        Three,
+        Four,
+    }
+}
+
+namespace Microsoft.Xna.Framework.GamerServices
+{
+    using System;
+    using System.Collections.Generic;
+    using System.ComponentModel;
+
+    /// <summary>
+    /// The icon of a message box.
+    /// </summary>
+    public enum MessageBoxIcon
+    {
+        None,
+        Error,
+        Warning,
+        Alert,
+    }
+
+    /// <summary>
+    /// The outcome of a message box.
+    /// </summary>
+    public class MessageBoxCompletedEventArgs : AsyncCompletedEventArgs
+    {
+        /// <summary>
+        /// Initializes a new instance of the <see cref="MessageBoxCompletedEventArgs"/> class.
+        /// </summary>
+        /// <param name="result">The chosen button, or null when cancelled.</param>
+        /// <param name="userState">The user state.</param>
+        public MessageBoxCompletedEventArgs(int? result, object userState)
+            : base(null, result == null, userState)
+        {
+            this.Result = result;
+        }
+
+        /// <summary>
+        /// Gets the index of the chosen button, or null when the box was cancelled.
+        /// </summary>
+        public int? Result { get; private set; }
+    }
+
+    /// <summary>
+    /// A Guide message box. It stays open until the console answers it.
+    /// </summary>
+    public class MessageBox
+    {
+        private static readonly List<MessageBox> OpenBoxes = new List<MessageBox>();
+
+        /// <summary>
+        /// Raised when the box closes.
+        /// </summary>
+        public event EventHandler<MessageBoxCompletedEventArgs> Completed;
+
+        /// <summary>
+        /// Gets the boxes that are open, oldest first.
+        /// </summary>
+        public static IList<MessageBox> Open
+        {
+            get { lock (OpenBoxes) { return OpenBoxes.ToArray(); } }
+        }
+
+        /// <summary>
+        /// Gets or sets the title.
+        /// </summary>
+        public string Title { get; set; }
+
+        /// <summary>
+        /// Gets or sets the text.
+        /// </summary>
+        public string Text { get; set; }
+
+        /// <summary>
+        /// Gets or sets the icon.
+        /// </summary>
+        public MessageBoxIcon Icon { get; set; }
+
+        /// <summary>
+        /// Gets or sets the button texts.
+        /// </summary>
+        public List<string> Buttons { get; set; }
+
+        /// <summary>
+        /// Gets the Kinect tracking id the box was opened for, or null for a controller.
+        /// </summary>
+        public int? TrackingId { get; private set; }
+
+        /// <summary>
+        /// Gets the user state.
+        /// </summary>
+        public object UserState { get; private set; }
+
+        /// <summary>
+        /// Opens the box for a controller.
+        /// </summary>
+        /// <param name="userState">The user state.</param>
+        public void OpenAsync(object userState)
+        {
+            this.Show(null, userState);
+        }
+
+        /// <summary>
+        /// Opens the box for a Kinect user.
+        /// </summary>
+        /// <param name="trackingId">The tracking id.</param>
+        /// <param name="userState">The user state.</param>
+        public void OpenAsync(int trackingId, object userState)
+        {
+            this.Show(trackingId, userState);
+        }
+
+        /// <summary>
+        /// Closes the box as the user answered it: with a button, or cancelled when null.
+        /// </summary>
+        /// <param name="button">The button index, or null.</param>
+        public void Answer(int? button)
+        {
+            lock (OpenBoxes)
+            {
+                OpenBoxes.Remove(this);
+            }
+
+            EventHandler<MessageBoxCompletedEventArgs> handler = this.Completed;
+            if (handler != null)
+            {
+                handler(this, new MessageBoxCompletedEventArgs(button, this.UserState));
+            }
+        }
+
+        private void Show(int? trackingId, object userState)
+        {
+            this.TrackingId = trackingId;
+            this.UserState = userState;
+            lock (OpenBoxes)
+            {
+                OpenBoxes.Add(this);
+            }
+
+            Guide.RaiseShown(this);
+        }
+    }
+
+    /// <summary>
+    /// The console's Guide, which shows system dialogs over the app.
+    /// </summary>
+    public static class Guide
+    {
+        private static bool opened;
+
+        /// <summary>
+        /// Raised when a system dialog opens.
+        /// </summary>
+        public static event EventHandler<EventArgs> Shown;
+
+        /// <summary>
+        /// Gets or sets a value indicating whether the Guide is showing: set by the console when the user
+        /// opens it, and true while a message box is open.
+        /// </summary>
+        public static bool IsVisible
+        {
+            get { return opened || MessageBox.Open.Count > 0; }
+            set { opened = value; }
+        }
+
+        internal static void RaiseShown(object dialog)
+        {
+            EventHandler<EventArgs> handler = Shown;
+            if (handler != null)
+            {
+                handler(dialog, EventArgs.Empty);
+            }
+        }
+    }
+
+    /// <summary>
+    /// The console's Kinect guide.
+    /// </summary>
+    public static class NuiGuide
+    {
+        /// <summary>
+        /// Gets how many times the Kinect troubleshooter was shown.
+        /// </summary>
+        public static int TroubleShootingShown { get; private set; }
+
+        /// <summary>
+        /// Shows the Kinect troubleshooter.
+        /// </summary>
+        public static void ShowTroubleShooting()
+        {
+            TroubleShootingShown++;
+            Guide.RaiseShown("TroubleShooting");
+        }
+    }
+}
+
+namespace Microsoft.Xna.Framework.Storage
+{
+    using System;
+    using System.IO;
+    using System.Threading;
+    using System.Threading.Tasks;
+
+    /// <summary>
+    /// A player's storage device: a folder per player beside the app.
+    /// </summary>
+    public class StorageDevice
+    {
+        private readonly PlayerIndex playerIndex;
+
+        /// <summary>
+        /// Initializes a new instance of the <see cref="StorageDevice"/> class.
+        /// </summary>
+        /// <param name="playerIndex">The player.</param>
+        public StorageDevice(PlayerIndex playerIndex)
+        {
+            this.playerIndex = playerIndex;
+        }
+
+        /// <summary>
+        /// Starts opening a container.
+        /// </summary>
+        /// <param name="displayName">The name shown to the user.</param>
+        /// <param name="containerName">The container's name.</param>
+        /// <param name="callback">Called when the container is open.</param>
+        /// <param name="state">The user state.</param>
+        /// <returns>The pending operation.</returns>
+        public IAsyncResult BeginOpenContainer(string displayName, string containerName, AsyncCallback callback, object state)
+        {
+            string folder = Path.Combine(AppContext.BaseDirectory, "Storage", this.playerIndex.ToString(), containerName);
+            Task<StorageContainer> task = Task.Run(() => new StorageContainer(Directory.CreateDirectory(folder).FullName));
+            if (callback != null)
+            {
+                task.ContinueWith(t => callback(t));
+            }
+
+            return task;
+        }
+
+        /// <summary>
+        /// Ends opening a container.
+        /// </summary>
+        /// <param name="result">The pending operation.</param>
+        /// <returns>The container.</returns>
+        public StorageContainer EndOpenContainer(IAsyncResult result)
+        {
+            return ((Task<StorageContainer>)result).Result;
+        }
+    }
+
+    /// <summary>
+    /// An open storage container: a folder.
+    /// </summary>
+    public class StorageContainer : IDisposable
+    {
+        private readonly string folder;
+
+        internal StorageContainer(string folder)
+        {
+            this.folder = folder;
+        }
+
+        /// <summary>
+        /// Creates or overwrites a file.
+        /// </summary>
+        /// <param name="file">The file name.</param>
+        /// <returns>The file's stream.</returns>
+        public Stream CreateFile(string file)
+        {
+            return File.Create(Path.Combine(this.folder, file));
+        }
+
+        /// <summary>
+        /// Opens a file.
+        /// </summary>
+        /// <param name="file">The file name.</param>
+        /// <param name="mode">The open mode.</param>
+        /// <returns>The file's stream.</returns>
+        public Stream OpenFile(string file, FileMode mode)
+        {
+            return File.Open(Path.Combine(this.folder, file), mode);
+        }
+
+        /// <summary>
+        /// Tells whether a file exists.
+        /// </summary>
+        /// <param name="file">The file name.</param>
+        /// <returns>True when it exists.</returns>
+        public bool FileExists(string file)
+        {
+            return File.Exists(Path.Combine(this.folder, file));
+        }
+
+        /// <summary>
+        /// Closes the container.
+        /// </summary>
+        public void Dispose()
+        {
+        }
+    }
+}
