@@ -9,6 +9,7 @@ using System.Windows.Controls;
 using GalaSoft.MvvmLight.Messaging;
 using Microsoft.Xbox.Controls;
 using Microsoft.Xbox.Input;
+using InputModality = Microsoft.Xbox.Input.InputModality;
 using Microsoft.Xbox.Samples.Video.Common.Authentication;
 using Microsoft.Xbox.Samples.Video.Common.Exceptions;
 using Microsoft.Xbox.Samples.Video.Common.Helpers;
@@ -218,8 +219,8 @@ namespace Microsoft.Xbox.Samples.Video.Tests
 
             helper.ButtonStrings.Add("OK");
             helper.Show(1);
-            MessageBox box = MessageBox.Open.Single();
-            Assert.Equal(new object[] { "Title", "Text", null, 1 }, new object[] { box.Title, box.Text, box.TrackingId, box.UserState });
+            GuideDialog box = Guide.Dialogs.Single();
+            Assert.Equal(new object[] { "MessageBox", "Title", "Text", null }, new object[] { box.Kind, box.Title, box.Text, box.TrackingId });
             Assert.True(Guide.IsVisible);
             box.Answer(0);
 
@@ -228,8 +229,8 @@ namespace Microsoft.Xbox.Samples.Video.Tests
             try
             {
                 helper.Show(3);
-                box = MessageBox.Open.Single();
-                Assert.Equal(new object[] { 9, 3 }, new object[] { box.TrackingId, box.UserState });
+                box = Guide.Dialogs.Single();
+                Assert.Equal(9, box.TrackingId);
                 box.Answer(null);
                 Assert.False(Guide.IsVisible);
             }

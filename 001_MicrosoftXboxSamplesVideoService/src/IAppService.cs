@@ -1,7 +1,6 @@
 namespace Microsoft.Xbox.Samples.Video.Services
 {
     using Microsoft.Xbox.Samples.Video.Common.Helpers;
-    using Microsoft.Xbox.Services;
 
     /// <summary>
     /// IAppService Interface

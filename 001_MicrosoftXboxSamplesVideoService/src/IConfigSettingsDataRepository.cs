@@ -1,6 +1,5 @@
 using Microsoft.Xbox.Samples.Video.Common;
 using Microsoft.Xbox.Samples.Video.Common.Exceptions;
-using Microsoft.Xbox.Samples.Video.Common.Xml;
 using Microsoft.Xbox.Samples.Video.Models;
 
 namespace Microsoft.Xbox.Samples.Video.Services

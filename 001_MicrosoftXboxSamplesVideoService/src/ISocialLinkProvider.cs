@@ -1,5 +1,4 @@
 using Microsoft.Xbox.Samples.Video.Common;
-using Microsoft.Xbox.Samples.Video.Common.Xml;
 using Microsoft.Xbox.Samples.Video.Models;
 using System;
 

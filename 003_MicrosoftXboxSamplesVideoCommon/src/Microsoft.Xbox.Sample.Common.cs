@@ -147,6 +147,10 @@ namespace Microsoft.Xbox.Samples.Video.Common.Exceptions {
         ExitApplication,
         
         ApplicationHomeOrExitApplication,
+        
+        OkOnly,
+        
+        OkCancel,
     }
 }
 namespace Microsoft.Xbox.Samples.Video.Common.Helpers {

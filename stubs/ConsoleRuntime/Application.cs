@@ -2,6 +2,11 @@
 // design-tool flag. The app's folder is the host's source, as on the console.
 namespace System.Windows
 {
+    using System.Collections.Generic;
+    using System.IO;
+    using System.Linq;
+    using System.Reflection;
+
     /// <summary>
     /// The host the application runs in.
     /// </summary>
@@ -15,6 +20,24 @@ namespace System.Windows
             get { return new Uri(AppContext.BaseDirectory); }
         }
     }
+
+    /// <summary>
+    /// Carries the launch parameters.
+    /// </summary>
+    public class StartupEventArgs : EventArgs
+    {
+        /// <summary>
+        /// Gets the launch parameters.
+        /// </summary>
+        public IDictionary<string, string> InitParams { get; internal set; }
+    }
+
+    /// <summary>
+    /// Handles the application's start.
+    /// </summary>
+    /// <param name="sender">The application.</param>
+    /// <param name="e">The launch parameters.</param>
+    public delegate void StartupEventHandler(object sender, StartupEventArgs e);
 
     /// <summary>
     /// The running application.
@@ -31,6 +54,16 @@ namespace System.Windows
         }
 
         /// <summary>
+        /// Raised when the console starts the application.
+        /// </summary>
+        public event StartupEventHandler Startup;
+
+        /// <summary>
+        /// Raised when the application ends.
+        /// </summary>
+        public event EventHandler Exit;
+
+        /// <summary>
         /// Gets the current application.
         /// </summary>
         public static Application Current { get; private set; }
@@ -39,6 +72,106 @@ namespace System.Windows
         /// Gets the host.
         /// </summary>
         public SilverlightHost Host { get; private set; }
+
+        /// <summary>
+        /// Gets or sets the element the application shows.
+        /// </summary>
+        public UIElement RootVisual { get; set; }
+
+        /// <summary>
+        /// Gets a value indicating whether the application has started and not ended.
+        /// </summary>
+        public bool IsRunning { get; private set; }
+
+        /// <summary>
+        /// Opens a resource: "/Assembly;component/Path" in that assembly or beside the app, or a sound of
+        /// the console's own.
+        /// </summary>
+        /// <param name="uriResource">The resource's address.</param>
+        /// <returns>The resource, or null when there is none.</returns>
+        public static Resources.StreamResourceInfo GetResourceStream(Uri uriResource)
+        {
+            if (uriResource == Microsoft.Xbox.Media.Sounds.DefaultButtonBackUri)
+            {
+                return new Resources.StreamResourceInfo(Microsoft.Xna.Framework.Audio.SoundEffect.Silence(TimeSpan.FromMilliseconds(250)));
+            }
+
+            string[] parts = uriResource.OriginalString.TrimStart('/').Split(new[] { ";component/" }, StringSplitOptions.None);
+            string path = parts[parts.Length - 1];
+            Assembly assembly = AppDomain.CurrentDomain.GetAssemblies().FirstOrDefault(a => a.GetName().Name == parts[0]);
+            string name = assembly == null ? null : assembly.GetManifestResourceNames().FirstOrDefault(n => n.EndsWith(path.Replace('/', '.'), StringComparison.OrdinalIgnoreCase));
+            if (name != null)
+            {
+                return new Resources.StreamResourceInfo(assembly.GetManifestResourceStream(name));
+            }
+
+            string file = Path.Combine(AppContext.BaseDirectory, path);
+            return File.Exists(file) ? new Resources.StreamResourceInfo(File.OpenRead(file)) : null;
+        }
+
+        /// <summary>
+        /// Starts the application with its launch parameters, as the console does; the root visual loads
+        /// once the start has been handled.
+        /// </summary>
+        /// <param name="initParams">The launch parameters.</param>
+        public void Launch(IDictionary<string, string> initParams)
+        {
+            this.IsRunning = true;
+            StartupEventHandler handler = this.Startup;
+            if (handler != null)
+            {
+                handler(this, new StartupEventArgs { InitParams = initParams });
+            }
+
+            FrameworkElement root = this.RootVisual as FrameworkElement;
+            if (root != null)
+            {
+                Deployment.Current.Dispatcher.BeginInvoke(root.RaiseLoaded);
+            }
+        }
+
+        /// <summary>
+        /// Ends the application.
+        /// </summary>
+        public void Shutdown()
+        {
+            if (!this.IsRunning)
+            {
+                return;
+            }
+
+            this.IsRunning = false;
+            EventHandler handler = this.Exit;
+            if (handler != null)
+            {
+                handler(this, EventArgs.Empty);
+            }
+        }
+    }
+}
+
+namespace System.Windows.Resources
+{
+    using System.IO;
+
+    /// <summary>
+    /// An opened resource.
+    /// </summary>
+    public class StreamResourceInfo
+    {
+        /// <summary>
+        /// Initializes a new instance of the <see cref="StreamResourceInfo"/> class.
+        /// </summary>
+        /// <param name="stream">The resource's stream.</param>
+        public StreamResourceInfo(Stream stream)
+        {
+            this.Stream = stream;
+        }
+
+        /// <summary>
+        /// Gets the resource's stream.
+        /// </summary>
+        public Stream Stream { get; private set; }
     }
 }
 

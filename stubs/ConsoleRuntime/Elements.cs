@@ -30,6 +30,27 @@ namespace System.Windows
     {
         internal DependencyObject VisualParent { get; set; }
 
+        /// <summary>
+        /// Marks the element's measure out of date; there is no layout pass to run it.
+        /// </summary>
+        public void InvalidateMeasure()
+        {
+        }
+
+        /// <summary>
+        /// Marks the element's arrangement out of date; there is no layout pass to run it.
+        /// </summary>
+        public void InvalidateArrange()
+        {
+        }
+
+        /// <summary>
+        /// Runs pending layout; there is no layout engine, so nothing is pending.
+        /// </summary>
+        public void UpdateLayout()
+        {
+        }
+
         internal virtual IEnumerable<DependencyObject> VisualChildren
         {
             get { return Enumerable.Empty<DependencyObject>(); }
@@ -65,6 +86,26 @@ namespace System.Windows
         /// Gets or sets the element's name.
         /// </summary>
         public string Name { get; set; }
+
+        /// <summary>
+        /// Gets or sets the width; NaN when not set.
+        /// </summary>
+        public double Width { get; set; } = double.NaN;
+
+        /// <summary>
+        /// Gets or sets the height; NaN when not set.
+        /// </summary>
+        public double Height { get; set; } = double.NaN;
+
+        /// <summary>
+        /// Gets or sets the horizontal placement.
+        /// </summary>
+        public HorizontalAlignment HorizontalAlignment { get; set; }
+
+        /// <summary>
+        /// Gets or sets the vertical placement.
+        /// </summary>
+        public VerticalAlignment VerticalAlignment { get; set; }
 
         /// <summary>
         /// Gets the element's parent.

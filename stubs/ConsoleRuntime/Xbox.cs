@@ -185,7 +185,7 @@ namespace Microsoft.Xbox.Input
     /// <summary>
     /// The Kinect sensor's state as the console reports it; the console sets it.
     /// </summary>
-    public static class Kinect
+    public static partial class Kinect
     {
         /// <summary>
         /// Gets or sets the current input modality.

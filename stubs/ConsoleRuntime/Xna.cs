@@ -32,6 +32,116 @@ namespace Microsoft.Xna.Framework.GamerServices
     }
 
     /// <summary>
+    /// A system dialog the Guide shows over the app. It stays open until the console's user answers it.
+    /// </summary>
+    public class GuideDialog
+    {
+        private readonly Action<int?> answered;
+
+        internal GuideDialog(string kind, string title, string text, IList<string> buttons, int? trackingId, Action<int?> answered)
+        {
+            this.Kind = kind;
+            this.Title = title;
+            this.Text = text;
+            this.Buttons = buttons;
+            this.TrackingId = trackingId;
+            this.answered = answered;
+        }
+
+        /// <summary>
+        /// Gets what the dialog is for: MessageBox, Passcode, VideoSharing, SignIn, Upsell or Marketplace.
+        /// </summary>
+        public string Kind { get; private set; }
+
+        /// <summary>
+        /// Gets the title.
+        /// </summary>
+        public string Title { get; private set; }
+
+        /// <summary>
+        /// Gets the text.
+        /// </summary>
+        public string Text { get; private set; }
+
+        /// <summary>
+        /// Gets the button texts.
+        /// </summary>
+        public IList<string> Buttons { get; private set; }
+
+        /// <summary>
+        /// Gets the Kinect tracking id the dialog was opened for, or null for a controller.
+        /// </summary>
+        public int? TrackingId { get; private set; }
+
+        /// <summary>
+        /// Closes the dialog as the user answered it: with a button, or cancelled when null.
+        /// </summary>
+        /// <param name="button">The button index, or null.</param>
+        public void Answer(int? button)
+        {
+            lock (Guide.OpenDialogs)
+            {
+                if (!Guide.OpenDialogs.Remove(this))
+                {
+                    return;
+                }
+            }
+
+            this.answered(button);
+        }
+    }
+
+    /// <summary>
+    /// The console's Guide, which shows system dialogs over the app.
+    /// </summary>
+    public static class Guide
+    {
+        internal static readonly List<GuideDialog> OpenDialogs = new List<GuideDialog>();
+
+        private static bool opened;
+
+        /// <summary>
+        /// Raised when a system dialog opens.
+        /// </summary>
+        public static event EventHandler<EventArgs> DialogOpened;
+
+        /// <summary>
+        /// Gets the open dialogs, oldest first.
+        /// </summary>
+        public static IList<GuideDialog> Dialogs
+        {
+            get { lock (OpenDialogs) { return OpenDialogs.ToArray(); } }
+        }
+
+        /// <summary>
+        /// Gets or sets a value indicating whether the Guide is showing: set by the console when the user
+        /// opens it, and true while a dialog is open.
+        /// </summary>
+        public static bool IsVisible
+        {
+            get { return opened || Dialogs.Count > 0; }
+            set { opened = value; }
+        }
+
+        internal static GuideDialog Show(string kind, string title, string text, IList<string> buttons, int? trackingId, Action<int?> answered)
+        {
+            GuideDialog dialog = new GuideDialog(kind, title, text, buttons ?? new List<string>(), trackingId, answered);
+            lock (OpenDialogs)
+            {
+                OpenDialogs.Add(dialog);
+            }
+
+            EventHandler<EventArgs> handler = DialogOpened;
+            if (handler != null)
+            {
+                handler(dialog, EventArgs.Empty);
+            }
+
+            return dialog;
+        }
+    }
+
+    /// <summary>
     /// The outcome of a message box.
     /// </summary>
     public class MessageBoxCompletedEventArgs : AsyncCompletedEventArgs
@@ -54,24 +164,14 @@ namespace Microsoft.Xna.Framework.GamerServices
     }
 
     /// <summary>
-    /// A Guide message box. It stays open until the console answers it.
+    /// A Guide message box.
     /// </summary>
     public class MessageBox
     {
-        private static readonly List<MessageBox> OpenBoxes = new List<MessageBox>();
-
         /// <summary>
         /// Raised when the box closes.
         /// </summary>
         public event EventHandler<MessageBoxCompletedEventArgs> Completed;
-
-        /// <summary>
-        /// Gets the boxes that are open, oldest first.
-        /// </summary>
-        public static IList<MessageBox> Open
-        {
-            get { lock (OpenBoxes) { return OpenBoxes.ToArray(); } }
-        }
 
         /// <summary>
         /// Gets or sets the title.
@@ -94,22 +194,12 @@ namespace Microsoft.Xna.Framework.GamerServices
         public List<string> Buttons { get; set; }
 
         /// <summary>
-        /// Gets the Kinect tracking id the box was opened for, or null for a controller.
-        /// </summary>
-        public int? TrackingId { get; private set; }
-
-        /// <summary>
-        /// Gets the user state.
-        /// </summary>
-        public object UserState { get; private set; }
-
-        /// <summary>
         /// Opens the box for a controller.
         /// </summary>
         /// <param name="userState">The user state.</param>
         public void OpenAsync(object userState)
         {
-            this.Show(null, userState);
+            this.Open(null, userState);
         }
 
         /// <summary>
@@ -119,69 +209,19 @@ namespace Microsoft.Xna.Framework.GamerServices
         /// <param name="userState">The user state.</param>
         public void OpenAsync(int trackingId, object userState)
         {
-            this.Show(trackingId, userState);
+            this.Open(trackingId, userState);
         }
 
-        /// <summary>
-        /// Closes the box as the user answered it: with a button, or cancelled when null.
-        /// </summary>
-        /// <param name="button">The button index, or null.</param>
-        public void Answer(int? button)
+        private void Open(int? trackingId, object userState)
         {
-            lock (OpenBoxes)
+            Guide.Show("MessageBox", this.Title, this.Text, this.Buttons, trackingId, button =>
             {
-                OpenBoxes.Remove(this);
-            }
-
-            EventHandler<MessageBoxCompletedEventArgs> handler = this.Completed;
-            if (handler != null)
-            {
-                handler(this, new MessageBoxCompletedEventArgs(button, this.UserState));
-            }
-        }
-
-        private void Show(int? trackingId, object userState)
-        {
-            this.TrackingId = trackingId;
-            this.UserState = userState;
-            lock (OpenBoxes)
-            {
-                OpenBoxes.Add(this);
-            }
-
-            Guide.RaiseShown(this);
-        }
-    }
-
-    /// <summary>
-    /// The console's Guide, which shows system dialogs over the app.
-    /// </summary>
-    public static class Guide
-    {
-        private static bool opened;
-
-        /// <summary>
-        /// Raised when a system dialog opens.
-        /// </summary>
-        public static event EventHandler<EventArgs> Shown;
-
-        /// <summary>
-        /// Gets or sets a value indicating whether the Guide is showing: set by the console when the user
-        /// opens it, and true while a message box is open.
-        /// </summary>
-        public static bool IsVisible
-        {
-            get { return opened || MessageBox.Open.Count > 0; }
-            set { opened = value; }
-        }
-
-        internal static void RaiseShown(object dialog)
-        {
-            EventHandler<EventArgs> handler = Shown;
-            if (handler != null)
-            {
-                handler(dialog, EventArgs.Empty);
-            }
+                EventHandler<MessageBoxCompletedEventArgs> handler = this.Completed;
+                if (handler != null)
+                {
+                    handler(this, new MessageBoxCompletedEventArgs(button, userState));
+                }
+            });
         }
     }
 
@@ -191,17 +231,11 @@ namespace Microsoft.Xna.Framework.GamerServices
     public static class NuiGuide
     {
         /// <summary>
-        /// Gets how many times the Kinect troubleshooter was shown.
-        /// </summary>
-        public static int TroubleShootingShown { get; private set; }
-
-        /// <summary>
         /// Shows the Kinect troubleshooter.
         /// </summary>
         public static void ShowTroubleShooting()
         {
-            TroubleShootingShown++;
-            Guide.RaiseShown("TroubleShooting");
+            Guide.Show("KinectTroubleShooting", null, null, null, null, button => { });
         }
     }
 }
@@ -210,7 +244,6 @@ namespace Microsoft.Xna.Framework.Storage
 {
     using System;
     using System.IO;
-    using System.Threading;
     using System.Threading.Tasks;
 
     /// <summary>

@@ -146,9 +146,9 @@ namespace Microsoft.Xbox.Samples.Video.Services.DeepLinking
 
             if (IsDeepLinkInputParameterInvalid)
             {
-                // There's no return here. An invalid parameter leaves ProgramType null, so
-                // execution also reaches the final else and the error screen is sent twice.
+                // An invalid parameter shows the error screen once and goes no further.
                 NavigateToDeepLinkErrorScreen();
+                return true;
             }
 
             if (ProgramType == GuideTypeName)

@@ -159,7 +159,7 @@ namespace Microsoft.Xbox.Samples.Video.Services.Navigation
             var rootFrame = RootVisual.Content as IRefAppNavigationItem;
             if (rootFrame != null)
             {
-                // A page-level override replaces all other back handling, including the QuitApp
+                // A page-level override replaces all other back handling, including the ExitApp
                 // and NavigateHome actions.
                 if (rootFrame.NavigateBackOverrideAction != null)
                 {
@@ -167,7 +167,7 @@ namespace Microsoft.Xbox.Samples.Video.Services.Navigation
                     return;
                 }
 
-                if (rootFrame.BackActionValue == BackAction.QuitApp)
+                if (rootFrame.BackActionValue == BackAction.ExitApp)
                 {
                     ConfirmApplicationShutdown();
                     return;

@@ -89,7 +89,7 @@ namespace Microsoft.Xbox.Samples.Video.Services.ParentalControl
             {
                 // Blocked content is only shown with a warning when every signed-in gamer allows
                 // unsafe programming; otherwise it is filtered out.
-                contentFilterType = SignedInGamersProvider.AllowUnsafeProgramming() ? ContentRatingFilterType.Warning : ContentRatingFilterType.Filtered;
+                contentFilterType = SignedInGamersProvider.AllowUnsafeProgramming() ? ContentRatingFilterType.Obfuscated : ContentRatingFilterType.Filtered;
             }
 
             return contentFilterType;

@@ -1,6 +1,5 @@
 using System;
 using System.Globalization;
-using Microsoft.Xbox.Samples.Video.Common.Enums;
 using Microsoft.Xbox.Samples.Video.Models;
 
 namespace Microsoft.Xbox.Samples.Video.Services.SocialNetwork

@@ -77,8 +77,8 @@ namespace Microsoft.Xbox.Samples.Video.Services.SocialNetwork
                 string captionTitle = string.Empty;
                 string captionDescription = string.Empty;
 
-                // These checks are not exclusive; if a model matches more than one type, the last
-                // match wins the link and captions.
+                // Episodes and live programmes are programmes too, so the plain programme link and
+                // captions are used only for the other programmes.
                 SeriesModel series = model as SeriesModel;
                 if (series != null)
                 {
@@ -104,7 +104,7 @@ namespace Microsoft.Xbox.Samples.Video.Services.SocialNetwork
                 }
 
                 ProgramModel program = model as ProgramModel;
-                if (program != null)
+                if (program != null && episode == null && liveProgram == null)
                 {
                     shareLink = this.SocialLinkProvider.GetProgramUri(program);
                     captionTitle = Localization.Format("SocialDefaultTitleFormat", program.Title);

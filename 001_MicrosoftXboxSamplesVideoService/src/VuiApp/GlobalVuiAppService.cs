@@ -176,7 +176,7 @@ namespace Microsoft.Xbox.Samples.Video.Services.VuiApp
                         {
                             // A modal dialog offers Back only if it allows going back. It never
                             // offers Home.
-                            if (currentView.BackActionValue != GoBackActionValue.No)
+                            if (currentView.BackActionValue != BackAction.ExitApp)
                             {
                                 activeCommands.Add(VuiCommands.GoBack);
                             }

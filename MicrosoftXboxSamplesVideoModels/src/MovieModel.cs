@@ -1,0 +1,9 @@
+namespace Microsoft.Xbox.Samples.Video.Models
+{
+    /// <summary>
+    /// A movie.
+    /// </summary>
+    public abstract class MovieModel : ProgramModel
+    {
+    }
+}
