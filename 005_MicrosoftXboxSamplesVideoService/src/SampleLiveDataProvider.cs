@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using Microsoft.Xbox.Samples.Video.Models;
 using Microsoft.Xbox.Samples.Video.Services.Sample.Models;
 
@@ -769,45 +770,106 @@ namespace Microsoft.Xbox.Samples.Video.Services.Sample
         }
 
         /// <summary>
-        /// Every call hands over all seven channels with all 21 programs, whatever the date or time
-        /// arguments are. Passing a start later than the end, or a window that misses every
-        /// program, still gives the full list. The result never varies with the arguments. Programs
-        /// outside the window, and programs that overlap inside it, are included.
+        /// Hands over every channel with the programs that overlap the time window.
         /// </summary>
         public void GetAllProgrammingInTimeRange(DateTime programStartDateTime, DateTime programEndDateTime, Action<List<LiveChannelModel>> callback)
         {
             // The callback runs synchronously, on the calling thread, before this method returns.
-            // Code placed after the call already sees the callback's effects. Any exception thrown
-            // by the callback goes straight back to the caller of this method. Passing a null
-            // callback throws at this line.
-            callback(liveChannelData);
+            callback(this.SelectPrograms(int.MinValue, int.MaxValue, program => IsInTimeRange(program, programStartDateTime, programEndDateTime)));
         }
 
         /// <summary>
-        /// Returns the same full list, not only the programs current at the time of the call. Since
-        /// start times are fixed at construction, which programs would count as current drifts as
-        /// the instance ages. Two hours after construction, the first program on Index 0 has
-        /// already ended, but it is still in the list.
+        /// Hands over every channel with the programs running at the time of the call.
         /// </summary>
         public void GetAllCurrentProgramming(Action<List<LiveChannelModel>> callback)
         {
-            // Same shared instance and same synchronous callback as the range query. Calling one
-            // method after the other gives back the same list object, not two separate snapshots.
-            callback(liveChannelData);
+            DateTime now = DateTime.Now;
+            callback(this.SelectPrograms(int.MinValue, int.MaxValue, program => IsInTimeRange(program, now, now)));
         }
 
         /// <summary>
-        /// The channel indices are not checked against the list's bounds. Negative values, reversed
-        /// ranges, and indices beyond 6 all return all seven channels without an exception. The
-        /// date window is likewise not applied. Each result holds every channel from Index 0 to 6
-        /// in list order.
+        /// Hands over the channels whose Index lies from channelStartIndex to channelEndIndex,
+        /// both included, with the programs that overlap the time window.
         /// </summary>
         public void GetProgrammingInTimeRangeByChannelRange(DateTime programStartDateTime, DateTime programEndDateTime, int channelStartIndex, int channelEndIndex, Action<List<LiveChannelModel>> callback)
         {
-            // As in the other queries, the callback gets the field itself. Filtering or sorting it
-            // in place inside the callback changes what every later caller receives. A caller that
-            // needs a separate set of channels has to copy the list first.
-            callback(liveChannelData);
+            callback(this.SelectPrograms(channelStartIndex, channelEndIndex, program => IsInTimeRange(program, programStartDateTime, programEndDateTime)));
+        }
+
+        /// <summary>
+        /// Fills each given channel's thumbnails with the thumbnails of its programs.
+        /// </summary>
+        public void GetThumbnailForChannels(List<LiveChannelModel> channels, Action<List<LiveChannelModel>> callback)
+        {
+            foreach (LiveChannelModel channel in channels)
+            {
+                channel.Thubmnails = this.SelectPrograms(channel.Index, channel.Index, program => true)
+                    .SelectMany(sampleChannel => sampleChannel.Programs)
+                    .Select(program => program.Thumbnail)
+                    .ToList();
+            }
+
+            callback(channels);
+        }
+
+        /// <summary>
+        /// Hands over the channel list, with every program.
+        /// </summary>
+        public void GetChannels(Action<List<LiveChannelModel>> callback)
+        {
+            callback(this.SelectPrograms(int.MinValue, int.MaxValue, program => true));
+        }
+
+        /// <summary>
+        /// Hands over the channel of the same Index, with every program, or null when there is none.
+        /// </summary>
+        public void GetSingleChannel(LiveChannelModel channel, Action<LiveChannelModel> callback)
+        {
+            callback(this.SelectPrograms(channel.Index, channel.Index, program => true).FirstOrDefault());
+        }
+
+        /// <summary>
+        /// Hands over every channel with the programs running now, marked as featured.
+        /// </summary>
+        public void GetFeaturedPrograms(Action<List<LiveChannelModel>> callback)
+        {
+            this.GetAllCurrentProgramming(channels =>
+            {
+                channels.SelectMany(channel => channel.Programs).ToList().ForEach(program => program.IsFromFeatured = true);
+                callback(channels);
+            });
+        }
+
+        /// <summary>
+        /// A program is in the window when it starts before the window ends and ends after the
+        /// window starts; a window of one instant holds the programs running then.
+        /// </summary>
+        private static bool IsInTimeRange(LiveProgramModel program, DateTime windowStart, DateTime windowEnd)
+        {
+            return program.StartDateTime <= windowEnd && program.StartDateTime + program.Duration > windowStart;
+        }
+
+        /// <summary>
+        /// Copies the channels of the index range, each with only the programs that pass the filter;
+        /// the programs themselves are shared with the sample data.
+        /// </summary>
+        private List<LiveChannelModel> SelectPrograms(int firstIndex, int lastIndex, Func<LiveProgramModel, bool> programFilter)
+        {
+            return this.liveChannelData
+                .Where(channel => channel.Index >= firstIndex && channel.Index <= lastIndex)
+                .Select(channel => (LiveChannelModel)new SampleLiveChannelModel
+                {
+                    Index = channel.Index,
+                    Id = channel.Id,
+                    Number = channel.Number,
+                    Name = channel.Name,
+                    NameAbbreviation = channel.NameAbbreviation,
+                    Logo = channel.Logo,
+                    LiveStream = channel.LiveStream,
+                    Thubmnails = channel.Thubmnails,
+                    Programs = channel.Programs.Where(programFilter).ToList()
+                })
+                .ToList();
         }
 
         #endregion ILiveDataProvider Implementation

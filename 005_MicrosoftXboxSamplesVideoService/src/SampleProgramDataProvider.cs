@@ -14,9 +14,7 @@ namespace Microsoft.Xbox.Samples.Video.Services.Sample
         {
             SampleMovieModel movie = SampleSettings.Movie();
             movie.Id = id;
-            // Appends to the stock title, giving "Sample Movie TitleSample Movie" with no
-            // separator.
-            movie.Title += "Sample Movie";
+            movie.Title = "Sample Movie";
             movie.Thumbnail = new Uri("http://media.example/thumbnails/bbb-poster.png");
             callback(movie);
         }

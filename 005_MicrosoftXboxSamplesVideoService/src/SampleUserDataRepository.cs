@@ -120,7 +120,8 @@ namespace Microsoft.Xbox.Samples.Video.Services.Sample
         /// </summary>
         public void StopService()
         {
-            throw new NotImplementedException();
+            Messenger.Default.Unregister<XboxLiveUserSignedInMessage>(this, OnXboxLiveUserSignedIn);
+            Messenger.Default.Unregister<XboxLiveUserSignedOutMessage>(this, OnXboxLiveUserSignedOut);
         }
 
         /// <summary>
@@ -199,15 +200,13 @@ namespace Microsoft.Xbox.Samples.Video.Services.Sample
             {
                 if (contentModel is EpisodeModel || contentModel is MovieModel || contentModel is ProgramModel)
                 {
-                    // Each user overwrites the result, so only the last user in dictionary
-                    // enumeration order decides the answer; an earlier user's match is lost.
-                    // Content that is neither a program, episode, movie nor series leaves the
-                    // result unchanged.
-                    isBookmarked = user.Value.ProgramBookmarks.Any(bookmark => bookmark.ContentId == contentModel.Id);
+                    // A match for any user counts. Content that is neither a program, episode,
+                    // movie nor series leaves the result unchanged.
+                    isBookmarked |= user.Value.ProgramBookmarks.Any(bookmark => bookmark.ContentId == contentModel.Id);
                 }
                 else if (contentModel is SeriesModel)
                 {
-                    isBookmarked = user.Value.SeriesBookmarks.Any(bookmark => bookmark.ContentId == contentModel.Id);
+                    isBookmarked |= user.Value.SeriesBookmarks.Any(bookmark => bookmark.ContentId == contentModel.Id);
                 }
             }
             return isBookmarked;

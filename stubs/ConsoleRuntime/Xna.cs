@@ -2,6 +2,25 @@
 // containers kept in folders beside the app. Dialogs stay open until the console answers them.
 namespace Microsoft.Xna.Framework
 {
+    using System.IO;
+    using Microsoft.Xbox.Controls;
+
+    /// <summary>
+    /// The title's own files: the app's folder.
+    /// </summary>
+    public static class TitleContainer
+    {
+        /// <summary>
+        /// Opens a file of the title.
+        /// </summary>
+        /// <param name="name">The file's path in the title.</param>
+        /// <returns>The file's stream.</returns>
+        public static Stream OpenStream(string name)
+        {
+            return File.OpenRead(RuntimeHelpers.MapPath(RuntimeHelpers.GameRoot + name));
+        }
+    }
+
     /// <summary>
     /// A controller index.
     /// </summary>

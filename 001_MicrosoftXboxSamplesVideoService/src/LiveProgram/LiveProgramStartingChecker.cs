@@ -93,13 +93,12 @@ namespace Microsoft.Xbox.Samples.Video.Services.LiveProgram
             // belong to the UI thread.
             DispatcherHelper.BeginInvoke(delegate
             {
-                if (channels != null && channels.Count >= this.channelIndex)
+                if (channels != null)
                 {
-                    // Find Channel of Interest
-                    LiveChannelModel channel = channels[this.channelIndex - 1];
-                    // The list position is only trusted when the channel's own index matches;
-                    // otherwise programs stay empty.
-                    if (channel.Index == this.channelIndex)
+                    // Find Channel of Interest by its own index, since the provider hands over only
+                    // the channels of the requested range; otherwise programs stay empty.
+                    LiveChannelModel channel = channels.FirstOrDefault(c => c.Index == this.channelIndex);
+                    if (channel != null)
                     {
                         this.programs = channel.Programs;
                         this.CheckPrograms();
