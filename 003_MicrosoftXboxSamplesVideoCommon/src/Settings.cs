@@ -9,6 +9,8 @@ namespace Microsoft.Xbox.Samples.Video.Common
     /// </summary>
     public static class Settings
     {
+        private static DataProviderImplementation dataProviderImplementation = DataProviderImplementation.Sample;
+
         /// <summary>
         /// Keys are localized display names resolved once, when the class is first used. If two
         /// translations were identical, the initializer would throw on the duplicate key.
@@ -16,17 +18,18 @@ namespace Microsoft.Xbox.Samples.Video.Common
         private static readonly Dictionary<string, string> closedCaptionLanguages = new Dictionary<string, string>
         {
             { Localization.GetByLocalizationKey("ClosedCaptionEnglish"), "eng" },
-            { Localization.GetByLocalizationKey("ClosedCaptionDutch"), "deu" },
+            { Localization.GetByLocalizationKey("ClosedCaptionDutch"), "nld" },
             { Localization.GetByLocalizationKey("ClosedCaptionFrench"), "fra" }
         };
 
         /// <summary>
-        /// These values are fixed at compile time. Because this returns Caspian, the Cms escaping
-        /// branches in NetworkWebRequestMaker never run.
+        /// The data family the app runs on, chosen at launch. No Caspian family exists, so Sample is
+        /// the default; with Cms the escaping branches in NetworkWebRequestMaker run.
         /// </summary>
         public static DataProviderImplementation DataProviderImplementation
         {
-            get { return DataProviderImplementation.Caspian; }
+            get { return dataProviderImplementation; }
+            set { dataProviderImplementation = value; }
         }
 
         /// <summary>

@@ -53,12 +53,12 @@ namespace Microsoft.Xbox.Samples.Video.Services.Cms
                     });
         }
 
-        public void GetAppToken(byte[] samlToken, Action<bool, AuthResponseModel> callback)
+        public void GetAppToken(byte[] samlToken, Action<bool, string> callback)
         {
-            throw new NotSupportedException();
+            this.GetAppToken(samlToken, (bool success, AuthResponseModel responseModel) => callback(success, ((CmsAuthResponseModel)responseModel).Message));
         }
 
-        public void GetAppToken(byte[] samlToken, Action<bool, string> callback)
+        public void GetAppToken(byte[] samlToken, Action<bool, AuthResponseModel> callback)
         {
             var token = new string(samlToken.Select(Convert.ToChar).ToArray());
             var authRequestString = "XBL2.0 x=" + token;
@@ -71,7 +71,7 @@ namespace Microsoft.Xbox.Samples.Video.Services.Cms
                         // The server sends a numeric result code, and only code 0 counts as
                         // success.
                         var success = responseModel.Code == 0;
-                        callback(success, responseModel.Message);
+                        callback(success, responseModel);
                     });
         }
 

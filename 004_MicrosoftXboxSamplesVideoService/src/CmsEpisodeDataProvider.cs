@@ -35,10 +35,10 @@ namespace Microsoft.Xbox.Samples.Video.Services.Cms
                         // never called, so callers must not wait on it.
                         if ( result.Series != null && result.Series.Episodes != null)
                         {
-                            // Ordering uses Number, which maps unparseable values to 1, so such
-                            // episodes sort alongside episode 1. Seasons are ignored, so episode 1
-                            // of every season comes before any episode 2.
-                            foreach (var episode in result.Series.Episodes.OrderBy( e => e.Number))
+                            // Newest first: the latest season, then the highest episode number in
+                            // it. Number maps unparseable values to 1, so such episodes sort
+                            // alongside episode 1.
+                            foreach (var episode in result.Series.Episodes.OrderByDescending(e => e.SeasonNumber).ThenByDescending(e => e.Number))
                             {
                                 if (isParentalControlAccessible(episode))
                                 {

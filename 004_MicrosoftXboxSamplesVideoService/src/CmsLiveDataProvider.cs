@@ -65,9 +65,9 @@ namespace Microsoft.Xbox.Samples.Video.Services.Cms
 
         public void GetProgrammingInTimeRangeByChannelRange(DateTime programStartDateTime, DateTime programEndDateTime, int channelStartIndex, int channelEndIndex, Action<List<LiveChannelModel>> callback)
         {
-            // The helper takes a start and a count. For example, indexes 10 to 30 become start 10
-            // and count 20.
-            Uri uri = CmsReferenceUriHelper.GetLiveChannelsUri(channelStartIndex, channelEndIndex - channelStartIndex, programStartDateTime, programEndDateTime);
+            // The helper takes a start and a count, and both ends of the range are included. For
+            // example, indexes 10 to 30 become start 10 and count 21.
+            Uri uri = CmsReferenceUriHelper.GetLiveChannelsUri(channelStartIndex, channelEndIndex - channelStartIndex + 1, programStartDateTime, programEndDateTime);
             this.NetworkWebRequestMaker.FetchUrlAndDeserializeTo<CmsLiveRootModel>(uri, (resultString, result) =>
                 {
                     // Each channel's first program start is realigned to the hour of the requested

@@ -27,7 +27,7 @@ namespace Microsoft.Xbox.Samples.Video.Services.Cms
                     // if the response holds more than one kind.
                     MediaContentModel media = result.Programs.Content.FirstOrDefault();
                     callback(media);
-                }, actionOnException);
+                }, actionOnException, false);
         }
     }
 }

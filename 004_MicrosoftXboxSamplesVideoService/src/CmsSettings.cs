@@ -1,3 +1,4 @@
+using System;
 using System.Globalization;
 
 using Microsoft.Xbox.Samples.Video.Common;
@@ -6,6 +7,12 @@ namespace Microsoft.Xbox.Samples.Video.Services.Cms
 {
     public static class CmsSettings
     {
+        /// <summary>
+        /// Gets or sets the address of the CMS server every root is built on; null keeps the hosts
+        /// below.
+        /// </summary>
+        public static Uri ServerAddress { get; set; }
+
         /// <summary>
         /// Shared base for every CMS root; the authentication setting picks which host and scheme
         /// all other roots are built on.
@@ -23,6 +30,12 @@ namespace Microsoft.Xbox.Samples.Video.Services.Cms
                 else
                 {
                     uriRoot = "http://services.videoservice.example/xboxlive/";
+                }
+
+                // A server address given at launch replaces the host; the paths stay.
+                if (ServerAddress != null)
+                {
+                    uriRoot = new Uri(ServerAddress, new Uri(uriRoot).AbsolutePath).ToString();
                 }
 
                 return uriRoot;

@@ -46,11 +46,21 @@ namespace System.Windows
     {
         /// <summary>
         /// Initializes a new instance of the <see cref="Application"/> class; it becomes the current one.
+        /// On the console each application runs in a process of its own, so what a process keeps (the
+        /// UI queue and timers, open dialogs, the voice bar, focus and event subscriptions to the SDK)
+        /// starts anew; gamers stay signed in and the sensor keeps its state.
         /// </summary>
         public Application()
         {
             this.Host = new SilverlightHost();
             Current = this;
+            Deployment.Current.Dispatcher.Restart();
+            Microsoft.Xna.Framework.GamerServices.Guide.Restart();
+            Microsoft.Xna.Framework.GamerServices.SignedInGamer.Restart();
+            Microsoft.Xna.Framework.Audio.SoundEffect.Restart();
+            Microsoft.Xbox.Controls.VuiBar.Restart();
+            Microsoft.Xbox.Input.Kinect.Restart();
+            System.Windows.Input.FocusManager.Focused = null;
         }
 
         /// <summary>

@@ -151,6 +151,19 @@ namespace System.Windows.Threading
             this.Run(() => { lock (this.queue) { return this.queue.Count == 0; } }, TimeSpan.FromSeconds(30));
         }
 
+        internal void Restart()
+        {
+            lock (this.queue)
+            {
+                this.queue.Clear();
+            }
+
+            lock (this.timers)
+            {
+                this.timers.Clear();
+            }
+        }
+
         internal void Add(DispatcherTimer timer)
         {
             lock (this.timers)

@@ -383,14 +383,19 @@ namespace Microsoft.Xbox.Controls
     /// </summary>
     public static class VuiCommands
     {
-        private static readonly VuiCommand GoBackCommand = new VuiCommand { SemanticValue = "Go back", DisplayText = "Go back", Persistence = VuiPersistence.VuiBarPrimaryCommand };
+        private static VuiCommand goBackCommand = new VuiCommand { SemanticValue = "Go back", DisplayText = "Go back", Persistence = VuiPersistence.VuiBarPrimaryCommand };
 
         /// <summary>
         /// Gets the "go back" command.
         /// </summary>
         public static VuiCommand GoBack
         {
-            get { return GoBackCommand; }
+            get { return goBackCommand; }
+        }
+
+        internal static void Restart()
+        {
+            goBackCommand = new VuiCommand { SemanticValue = "Go back", DisplayText = "Go back", Persistence = VuiPersistence.VuiBarPrimaryCommand };
         }
     }
 
@@ -422,7 +427,7 @@ namespace Microsoft.Xbox.Controls
     /// </summary>
     public class VuiBar
     {
-        private static readonly VuiBar Bar = new VuiBar();
+        private static VuiBar bar = new VuiBar();
 
         private readonly List<VuiGrammar> grammars = new List<VuiGrammar>();
 
@@ -437,7 +442,7 @@ namespace Microsoft.Xbox.Controls
         /// </summary>
         public static VuiBar Current
         {
-            get { return Bar; }
+            get { return bar; }
         }
 
         /// <summary>
@@ -454,6 +459,13 @@ namespace Microsoft.Xbox.Controls
         /// Gets the secondary commands.
         /// </summary>
         public ObservableCollection<VuiCommand> SecondaryCommands { get; private set; }
+
+        internal static void Restart()
+        {
+            bar = new VuiBar();
+            VuiCommands.Restart();
+            VuiCommand.EndViewLifetime();
+        }
 
         /// <summary>
         /// Starts recognition.

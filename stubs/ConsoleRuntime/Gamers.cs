@@ -255,6 +255,15 @@ namespace Microsoft.Xna.Framework.GamerServices
             }
         }
 
+        internal static void Restart()
+        {
+            SignedIn = null;
+            SignedOut = null;
+            ContentRating.Restart();
+            VideoSharing.Restart();
+            SocialNetworkLinkPost.Restart();
+        }
+
         /// <summary>
         /// Shows the sign-in dialog; the console's user signs in through the console.
         /// </summary>
@@ -495,6 +504,11 @@ namespace Microsoft.Xna.Framework.GamerServices
             Guide.Show("Passcode", gamers[0].Gamertag, null, new List<string> { "Passcode entered", "Cancel" }, null, button => Complete(button == 0, userState));
         }
 
+        internal static void Restart()
+        {
+            AccessConfirmationCompleted = null;
+        }
+
         private static void Complete(bool result, object userState)
         {
             EventHandler<ContentAccessConfirmationCompletedEventArgs> handler = AccessConfirmationCompleted;
@@ -550,6 +564,11 @@ namespace Microsoft.Xna.Framework.GamerServices
         public static void ConfirmAsync(SignedInGamer gamer, int trackingId, object userState)
         {
             Confirm(gamer, trackingId, userState);
+        }
+
+        internal static void Restart()
+        {
+            ConfirmationCompleted = null;
         }
 
         private static void Confirm(SignedInGamer gamer, int? trackingId, object userState)
@@ -609,6 +628,11 @@ namespace Microsoft.Xna.Framework.GamerServices
         /// Gets the gamer who posted.
         /// </summary>
         public SignedInGamer PostedBy { get; private set; }
+
+        internal static void Restart()
+        {
+            Posted = null;
+        }
 
         /// <summary>
         /// Sets the preview image.

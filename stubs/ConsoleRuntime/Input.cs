@@ -111,6 +111,12 @@ namespace Microsoft.Xbox.Input
             }
         }
 
+        internal static void Restart()
+        {
+            DeviceStatusChanged = null;
+            UserIdentificationUpdate = null;
+        }
+
         /// <summary>
         /// Reports a user the sensor has identified, who becomes the engaged user.
         /// </summary>

@@ -292,6 +292,11 @@ namespace Microsoft.Xna.Framework.Audio
         {
         }
 
+        internal static void Restart()
+        {
+            Played = null;
+        }
+
         internal static Stream Silence(TimeSpan length)
         {
             const int SampleRate = 8000;

@@ -142,6 +142,17 @@ namespace Microsoft.Xna.Framework.GamerServices
             set { opened = value; }
         }
 
+        internal static void Restart()
+        {
+            lock (OpenDialogs)
+            {
+                OpenDialogs.Clear();
+            }
+
+            opened = false;
+            DialogOpened = null;
+        }
+
         internal static GuideDialog Show(string kind, string title, string text, IList<string> buttons, int? trackingId, Action<int?> answered)
         {
             GuideDialog dialog = new GuideDialog(kind, title, text, buttons ?? new List<string>(), trackingId, answered);

@@ -22,8 +22,7 @@ namespace Microsoft.Xbox.Samples.Video.Services.Cache
         /// <param name="msg">User Authenticated Message</param>
         private void OnUserAuthenticated(UserAuthenticatedMessage msg)
         {
-            // Authentication triggers the featured-videos request; nothing in this class registers
-            // this handler.
+            // Authentication triggers the featured-videos request.
             this.UpdateFeaturedVideosCache();
         }
 
@@ -43,6 +42,7 @@ namespace Microsoft.Xbox.Samples.Video.Services.Cache
         /// </summary>
         public void StartService()
         {
+            Messenger.Default.Register<UserAuthenticatedMessage>(this, this.OnUserAuthenticated);
         }
 
         /// <summary>
@@ -50,6 +50,7 @@ namespace Microsoft.Xbox.Samples.Video.Services.Cache
         /// </summary>
         public void StopService()
         {
+            Messenger.Default.Unregister<UserAuthenticatedMessage>(this, this.OnUserAuthenticated);
         }
     }
 }

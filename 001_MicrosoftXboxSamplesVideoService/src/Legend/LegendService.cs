@@ -62,8 +62,9 @@ namespace Microsoft.Xbox.Samples.Video.Services.Legend
         {            
             if (RootVisual != null)
             {
-                // The gamepad handler is attached only once the frame has loaded.
-                RootVisual.Loaded += this.OnLoaded;
+                // The frame has already loaded when this message comes, so the gamepad handler is
+                // attached now.
+                this.OnLoaded(RootVisual, null);
 
                 Xbox.Controls.Legend.SetAButtonText(RootVisual, Localization.GetByLocalizationKey("LegendDefaultA"));
                 // B, and Back, default to going back until a navigation message changes the

@@ -155,6 +155,8 @@ namespace Microsoft.Xbox.Samples.Video.Services.SignedInGamers
 
         public void StopService()
         {
+            SignedInGamer.SignedIn -= SignedInGamer_SignedIn;
+            SignedInGamer.SignedOut -= SignedInGamer_SignedOut;
         }
 
         /// <summary>

@@ -289,6 +289,11 @@ namespace Microsoft.Xbox.Samples.Video.Services.XboxAuthorization
             Messenger.Default.Register<ServerConfigDownloadedMessage>(
                 this,
                 this.OnServerConfigDownloaded);
+
+            // The user-settings repository may raise its event as soon as it starts, before any
+            // gamer signs in, so the handler is attached here.
+            this.userSettingsDataRepository = IoC.Get<IUserSettingsDataRepository>();
+            this.userSettingsDataRepository.UserSettingsAvailable += this.UserSettingsDataRepository_UserSettingsAvailable;
         }
 
         /// <summary>
@@ -326,14 +331,6 @@ namespace Microsoft.Xbox.Samples.Video.Services.XboxAuthorization
         /// <param name="gamerTag">GamerTag of the Xbox Live user sign in.</param>
         private void OnGamerSignedIn(string gamerTag)
         {
-            // The user-settings repository is resolved and subscribed to only once, on the first
-            // sign-in, so its handler is never attached twice.
-            if (this.userSettingsDataRepository == null)
-            {
-                this.userSettingsDataRepository = IoC.Get<IUserSettingsDataRepository>();
-                this.userSettingsDataRepository.UserSettingsAvailable += this.UserSettingsDataRepository_UserSettingsAvailable;
-            }
-
             if (Settings.IsAuthenticationEnabled)
             {
                 this.AuthenticateSignedInGamer(gamerTag);

@@ -121,6 +121,11 @@ namespace Microsoft.Xbox.Samples.Video.Common.Helpers
                     ratingLevel = 2;
                     ratingType = 2;
                     break;
+                // GetSematicRatingValue writes this rating and TV-MATURE, so both are read back.
+                case "TV-Y7FV":
+                    ratingLevel = 4;
+                    ratingType = 2;
+                    break;
                 case "TV-G":
                     ratingLevel = 6;
                     ratingType = 2;
@@ -137,6 +142,7 @@ namespace Microsoft.Xbox.Samples.Video.Common.Helpers
                 // TV-MATURE, so the round trip does not give the input string back.
                 case "TV_MA":
                 case "TV-MA":
+                case "TV-MATURE":
                     ratingLevel = 12;
                     ratingType = 2;
                     break;

@@ -54,6 +54,7 @@ namespace Microsoft.Xbox.Samples.Video.Services.Cms.Models.Live
             set { this.LiveStreamUrl = value.OriginalString; }
         }
 
+        [XmlIgnore]
         public override List<Uri> Thubmnails
         {
             get

@@ -89,6 +89,7 @@ namespace Microsoft.Xbox.Samples.Video.Services.Cms.Models.Live
         [XmlElement(ElementName = "Length")]
         public string DurationValue { get; set; }
 
+        [XmlIgnore]
         public override Uri Video { get; set; }
 
         public override ContentRatingType ContentRatingType
@@ -160,8 +161,10 @@ namespace Microsoft.Xbox.Samples.Video.Services.Cms.Models.Live
             }
         }
 
+        [XmlIgnore]
         public override Uri PosterArt { get; set; }
 
+        [XmlIgnore]
         public override Uri PublisherLogo { get; set; }
 
         public override string PublisherName { get; set; }
@@ -206,7 +209,7 @@ namespace Microsoft.Xbox.Samples.Video.Services.Cms.Models.Live
 
         public override decimal PurchasePrice { get; set; }
 
-        [XmlElement(ElementName = "RentPrice", Namespace = "http://services.videoservice.example/")]
+        [XmlElement(ElementName = "RentPrice", Namespace = "")]
         public override decimal RentalPrice { get; set; }
 
         /// <summary>
@@ -226,9 +229,10 @@ namespace Microsoft.Xbox.Samples.Video.Services.Cms.Models.Live
             set { }                      
         }
 
-        [XmlElement(ElementName = "IsPaidContent", Namespace = "http://services.videoservice.example/")]
+        [XmlElement(ElementName = "IsPaidContent", Namespace = "")]
         public string IsPaidContentValue { get; set; }
 
+        [XmlIgnore]
         public bool IsPaidContent
         {
             // Empty or unparsable text reads as false; bool.TryParse accepts "true" or "false" in

@@ -12,7 +12,7 @@ namespace Microsoft.Xbox.Samples.Video.Services.Cms.Models.Program
     /// Maps an "episode" element of the feed onto the shared episode model; most overrides are
     /// computed from raw string or list properties that the serializer fills.
     /// </summary>
-    [System.Xml.Serialization.XmlRootAttribute(ElementName = "episode", Namespace = "http://mediaservices.example/")]
+    [System.Xml.Serialization.XmlRootAttribute(ElementName = "episode", Namespace = "http://xboxservices.evsazo.com/")]
     public class CmsEpisodeModel : EpisodeModel
     {
         private string languageValue = string.Empty;
@@ -24,7 +24,7 @@ namespace Microsoft.Xbox.Samples.Video.Services.Cms.Models.Program
         /// Kept as a string so a missing or non-numeric value does not fail deserialization; Number
         /// converts it.
         /// </summary>
-        [System.Xml.Serialization.XmlElementAttribute(ElementName = "episode_number", Namespace = "http://mediaservices.example/")]
+        [System.Xml.Serialization.XmlElementAttribute(ElementName = "episode_number", Namespace = "http://xboxservices.evsazo.com/")]
         public string NumberValue { get; set; }
 
         [System.Xml.Serialization.XmlIgnoreAttribute]
@@ -50,7 +50,7 @@ namespace Microsoft.Xbox.Samples.Video.Services.Cms.Models.Program
             }
         }
 
-        [System.Xml.Serialization.XmlElementAttribute(ElementName = "season_number", Namespace = "http://mediaservices.example/")]
+        [System.Xml.Serialization.XmlElementAttribute(ElementName = "season_number", Namespace = "http://xboxservices.evsazo.com/")]
         public string SeasonNumberValue { get; set; }
 
         [System.Xml.Serialization.XmlIgnoreAttribute]
@@ -76,13 +76,13 @@ namespace Microsoft.Xbox.Samples.Video.Services.Cms.Models.Program
             }
         }
 
-        [System.Xml.Serialization.XmlElementAttribute(ElementName = "series_id", Namespace = "http://mediaservices.example/")]
+        [System.Xml.Serialization.XmlElementAttribute(ElementName = "series_id", Namespace = "http://xboxservices.evsazo.com/")]
         public int SeriesId { get; set; }
 
-        [System.Xml.Serialization.XmlElementAttribute(ElementName = "series_name", Namespace = "http://mediaservices.example/")]
+        [System.Xml.Serialization.XmlElementAttribute(ElementName = "series_name", Namespace = "http://xboxservices.evsazo.com/")]
         public override string SeriesName { get; set; }
 
-        [System.Xml.Serialization.XmlElementAttribute(ElementName = "asset_id", Namespace = "http://mediaservices.example/")]
+        [System.Xml.Serialization.XmlElementAttribute(ElementName = "asset_id", Namespace = "http://xboxservices.evsazo.com/")]
         public override int Id { get; set; }
 
         [System.Xml.Serialization.XmlIgnoreAttribute]
@@ -91,10 +91,10 @@ namespace Microsoft.Xbox.Samples.Video.Services.Cms.Models.Program
         [System.Xml.Serialization.XmlElementAttribute(ElementName = "description", Namespace = "")]
         public override string Description { get; set; }
 
-        [System.Xml.Serialization.XmlElementAttribute(ElementName = "has_subtitles", Namespace = "http://mediaservices.example/")]
+        [System.Xml.Serialization.XmlElementAttribute(ElementName = "has_subtitles", Namespace = "http://xboxservices.evsazo.com/")]
         public override bool HasSubtitles { get; set; }
 
-        [System.Xml.Serialization.XmlElementAttribute(ElementName = "highdef", Namespace = "http://mediaservices.example/")]
+        [System.Xml.Serialization.XmlElementAttribute(ElementName = "highdef", Namespace = "http://xboxservices.evsazo.com/")]
         public override bool HighDef { get; set; }
 
         [System.Xml.Serialization.XmlIgnoreAttribute]
@@ -148,13 +148,13 @@ namespace Microsoft.Xbox.Samples.Video.Services.Cms.Models.Program
             }        
         }
 
-        [System.Xml.Serialization.XmlElementAttribute(ElementName = "releaseDate", Namespace = "http://mediaservices.example/")]
+        [System.Xml.Serialization.XmlElementAttribute(ElementName = "releaseDate", Namespace = "http://xboxservices.evsazo.com/")]
         public string PublicationDate { get; set; }
 
         [System.Xml.Serialization.XmlElementAttribute(ElementName = "title", Namespace = "")]
         public override string Title { get; set; }
 
-        [System.Xml.Serialization.XmlElementAttribute(ElementName = "thumbnaillarge", Namespace = "http://mediaservices.example/")]
+        [System.Xml.Serialization.XmlElementAttribute(ElementName = "thumbnaillarge", Namespace = "http://xboxservices.evsazo.com/")]
         public string ThumbnailValue { get; set; }
 
         [System.Xml.Serialization.XmlIgnoreAttribute]
@@ -174,9 +174,10 @@ namespace Microsoft.Xbox.Samples.Video.Services.Cms.Models.Program
             }
         }
 
+        [System.Xml.Serialization.XmlIgnoreAttribute]
         public override Uri PosterArt { get; set; }
 
-        [System.Xml.Serialization.XmlElementAttribute(ElementName = "publisherlogo", Namespace = "http://mediaservices.example/")]
+        [System.Xml.Serialization.XmlElementAttribute(ElementName = "publisherlogo", Namespace = "http://xboxservices.evsazo.com/")]
         public string PublisherLogoValue { get; set; }
 
         [System.Xml.Serialization.XmlIgnoreAttribute]
@@ -197,7 +198,7 @@ namespace Microsoft.Xbox.Samples.Video.Services.Cms.Models.Program
         /// Each "credit" element becomes one entry; the list stays null when the feed has none, and
         /// CastAndCrew then throws.
         /// </summary>
-        [System.Xml.Serialization.XmlElementAttribute(ElementName = "credit", Namespace = "http://mediaservices.example/")]
+        [System.Xml.Serialization.XmlElementAttribute(ElementName = "credit", Namespace = "http://xboxservices.evsazo.com/")]
         public List<CmsCastAndCrewmemberModel> CmsCastAndCrew { get; set; }        
 
         [System.Xml.Serialization.XmlIgnoreAttribute]
@@ -339,7 +340,7 @@ namespace Microsoft.Xbox.Samples.Video.Services.Cms.Models.Program
 
         public override decimal PurchasePrice { get; set; }
 
-        [System.Xml.Serialization.XmlElementAttribute(ElementName = "RentPrice", Namespace="http://mediaservices.example/")]
+        [System.Xml.Serialization.XmlElementAttribute(ElementName = "RentPrice", Namespace="http://xboxservices.evsazo.com/")]
         public override decimal RentalPrice { get; set; }
                       
         public override PurchasingContentType PurchasingContentType
@@ -360,9 +361,10 @@ namespace Microsoft.Xbox.Samples.Video.Services.Cms.Models.Program
             }
         }
 
-        [System.Xml.Serialization.XmlElement(ElementName = "IsPaidContent", Namespace = "http://mediaservices.example/")]
+        [System.Xml.Serialization.XmlElement(ElementName = "IsPaidContent", Namespace = "http://xboxservices.evsazo.com/")]
         public string IsPaidContentValue { get; set; }
 
+        [System.Xml.Serialization.XmlIgnoreAttribute]
         public bool IsPaidContent
         {
             get

@@ -56,9 +56,10 @@ namespace Microsoft.Xbox.Samples.Video.Services.Cms.Models.Program
         public string PosterArtValue { get; set; }
 
         /// <summary>
-        /// This Uri property has no XmlIgnore, so XmlSerializer also processes it; the string field
-        /// above is what holds the feed value.
+        /// The string field above is what holds the feed value; XmlSerializer skips this Uri
+        /// property.
         /// </summary>
+        [XmlIgnore]
         public override Uri PosterArt
         {
             get
@@ -280,6 +281,7 @@ namespace Microsoft.Xbox.Samples.Video.Services.Cms.Models.Program
         [XmlElement(ElementName = "IsPaidContent", Namespace = "http://xboxservices.evsazo.com/")]
         public string IsPaidContentValue { get; set; }
 
+        [XmlIgnore]
         public bool IsPaidContent
         {
             get

@@ -1,5 +1,7 @@
+using System;
 using System.Xml.Serialization;
 using System.Globalization;
+using Microsoft.Xbox.Samples.Video.Common.Helpers;
 
 namespace Microsoft.Xbox.Samples.Video.Services.Cms.Models.Program
 {
@@ -20,8 +22,14 @@ namespace Microsoft.Xbox.Samples.Video.Services.Cms.Models.Program
         {
             get
             {
-                // The adapted value depends on the scheme as well as the text.
-                return Helpers.CmsParentalRatingAdapter.AdaptRating(this.RatingValue, this.RatingSystemValue).ToString(CultureInfo.InvariantCulture);
+                // The adapted level depends on the scheme as well as the text. It is handed on as the
+                // rating text the parental check reads: TV ratings for the USA TV scheme, movie
+                // ratings otherwise.
+                int ratingType = string.Equals(this.RatingSystemValue.Trim(), "URN:USA", StringComparison.OrdinalIgnoreCase) ? 2 : 1;
+                return ContentRatingHelper.GetSematicRatingValue(
+                    ratingType,
+                    Helpers.CmsParentalRatingAdapter.AdaptRatingSystem(this.RatingSystemValue),
+                    Helpers.CmsParentalRatingAdapter.AdaptRating(this.RatingValue, this.RatingSystemValue));
             }
         }
 

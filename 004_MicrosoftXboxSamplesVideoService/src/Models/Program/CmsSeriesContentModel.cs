@@ -10,7 +10,7 @@ namespace Microsoft.Xbox.Samples.Video.Services.Cms.Models.Program
     /// Maps a "series" element onto the shared series model. The episode list is not taken from
     /// this element.
     /// </summary>
-    [System.Xml.Serialization.XmlRootAttribute(ElementName = "series", Namespace = "http://mediaservices.example/")]
+    [System.Xml.Serialization.XmlRootAttribute(ElementName = "series", Namespace = "http://xboxservices.evsazo.com/")]
     public class CmsSeriesContentModel : SeriesModel
     {
         /// <summary>
@@ -20,13 +20,13 @@ namespace Microsoft.Xbox.Samples.Video.Services.Cms.Models.Program
         List<CastAndCrewmemberModel> castAndCrew = new List<CastAndCrewmemberModel>();
         List<CategoryModel> categories = new List<CategoryModel>();
 
-        [System.Xml.Serialization.XmlElementAttribute(ElementName = "series_id", Namespace = "http://mediaservices.example/")]
+        [System.Xml.Serialization.XmlElementAttribute(ElementName = "series_id", Namespace = "http://xboxservices.evsazo.com/")]
         public override int Id { get; set; }
 
         [System.Xml.Serialization.XmlIgnoreAttribute]
         public override double StarRating { get; set; }
 
-        [System.Xml.Serialization.XmlElementAttribute(ElementName = "series_description", Namespace = "http://mediaservices.example/")]
+        [System.Xml.Serialization.XmlElementAttribute(ElementName = "series_description", Namespace = "http://xboxservices.evsazo.com/")]
         public override string Description { get; set; }
 
         [System.Xml.Serialization.XmlIgnoreAttribute]
@@ -72,13 +72,13 @@ namespace Microsoft.Xbox.Samples.Video.Services.Cms.Models.Program
             }
         }
 
-        [System.Xml.Serialization.XmlElementAttribute(ElementName = "series_name", Namespace = "http://mediaservices.example/")]
+        [System.Xml.Serialization.XmlElementAttribute(ElementName = "series_name", Namespace = "http://xboxservices.evsazo.com/")]
         public override string Title { get; set; }
 
-        [System.Xml.Serialization.XmlElementAttribute(ElementName = "season_count", Namespace = "http://mediaservices.example/")]
+        [System.Xml.Serialization.XmlElementAttribute(ElementName = "season_count", Namespace = "http://xboxservices.evsazo.com/")]
         public override int SeasonCount { get; set; }
 
-        [System.Xml.Serialization.XmlElementAttribute(ElementName = "episode_count", Namespace = "http://mediaservices.example/")]
+        [System.Xml.Serialization.XmlElementAttribute(ElementName = "episode_count", Namespace = "http://xboxservices.evsazo.com/")]
         public override int EpisodeCount { get; set; }
 
         /// <summary>
@@ -88,7 +88,7 @@ namespace Microsoft.Xbox.Samples.Video.Services.Cms.Models.Program
         [System.Xml.Serialization.XmlIgnoreAttribute]
         public override List<EpisodeModel> Episodes { get; set; }
 
-        [System.Xml.Serialization.XmlElementAttribute(ElementName = "thumbnaillarge", Namespace = "http://mediaservices.example/")]
+        [System.Xml.Serialization.XmlElementAttribute(ElementName = "thumbnaillarge", Namespace = "http://xboxservices.evsazo.com/")]
         public string ThumbnailValue { get; set; }
 
         [System.Xml.Serialization.XmlIgnoreAttribute]
@@ -140,7 +140,7 @@ namespace Microsoft.Xbox.Samples.Video.Services.Cms.Models.Program
         [System.Xml.Serialization.XmlIgnoreAttribute]
         public override string Language { get; set; }
 
-        [System.Xml.Serialization.XmlElementAttribute(ElementName = "publisherlogo", Namespace = "http://mediaservices.example/")]
+        [System.Xml.Serialization.XmlElementAttribute(ElementName = "publisherlogo", Namespace = "http://xboxservices.evsazo.com/")]
         public string PublisherLogoValue { get; set; }
 
         [System.Xml.Serialization.XmlIgnoreAttribute]

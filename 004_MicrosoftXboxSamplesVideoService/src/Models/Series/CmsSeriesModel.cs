@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Xml.Serialization;
-using Microsoft.Xbox.Samples.Video.Common.Extensions;
 using Microsoft.Xbox.Samples.Video.Common.Resources;
 using Microsoft.Xbox.Samples.Video.Models;
 using Microsoft.Xbox.Samples.Video.Services.Cms.Models.Program;
@@ -69,9 +68,10 @@ namespace Microsoft.Xbox.Samples.Video.Services.Cms.Models.Series
         }
 
         /// <summary>
-        /// These members carry no XmlElement, so they bind to elements named after the property
-        /// outside the service namespace, or stay unset.
+        /// The poster art is not read from the feed; the cast carries no XmlElement, so it binds to
+        /// elements named after the property outside the service namespace, or stays unset.
         /// </summary>
+        [XmlIgnore]
         public override Uri PosterArt { get; set; }
         public override List<CastAndCrewmemberModel> CastAndCrew { get; set; }
         public override List<CategoryModel> Categories { get { return this.categories; } set { this.categories = value; } }
