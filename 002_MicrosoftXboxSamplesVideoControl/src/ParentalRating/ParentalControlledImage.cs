@@ -54,8 +54,8 @@ namespace Microsoft.Xbox.Samples.Video.Controls.ParentalRating
                 if (Model is ProgramModel)
                 {
                     // Only a ProgramModel is checked against parental controls. Any result other
-                    // than Visible obscures the image.
-                    bool VisibleInfo = (ParentalControlService.CheckContentAccessibility(Model as ProgramModel) == ContentRatingFilterType.Visible);
+                    // than None (accessible) obscures the image.
+                    bool VisibleInfo = (ParentalControlService.CheckContentAccessibility(Model as ProgramModel) == ContentRatingFilterType.None);
                     VisualStateManager.GoToState(this, VisibleInfo ? VisibleState : ObfuscateState, false);
                 }
                 else
