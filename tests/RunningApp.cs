@@ -7,6 +7,7 @@ using Microsoft.AspNetCore.Builder;
 using Microsoft.Xbox.Controls;
 using Microsoft.Xbox.Samples.Video.Common.InversionOfControl;
 using Microsoft.Xna.Framework.GamerServices;
+using Xunit;
 using XboxApplication;
 
 namespace Microsoft.Xbox.Samples.Video.Tests
@@ -82,6 +83,22 @@ namespace Microsoft.Xbox.Samples.Video.Tests
         public bool RunUntil(Func<bool> condition, double seconds = 10)
         {
             return TestRuntime.RunUntil(condition, seconds);
+        }
+
+        /// <summary>
+        /// Starts a call that answers through a callback, and runs the UI loop until it has answered.
+        /// </summary>
+        public T Answer<T>(Action<Action<T>> call)
+        {
+            bool answered = false;
+            T result = default(T);
+            call(value =>
+            {
+                result = value;
+                answered = true;
+            });
+            Assert.True(this.RunUntil(() => answered), "no answer");
+            return result;
         }
 
         /// <summary>

@@ -506,7 +506,8 @@ namespace Microsoft.Xbox.Controls
 
         /// <summary>
         /// Hears a phrase the console's user speaks: while recognition runs, a phrase of a loaded grammar
-        /// (or a console command's own phrase) runs the offered command with that value.
+        /// runs the offered command with that value, and a console command on the bar is run by its own
+        /// phrase.
         /// </summary>
         /// <param name="phrase">The phrase.</param>
         /// <returns>True when a command ran.</returns>
@@ -518,13 +519,10 @@ namespace Microsoft.Xbox.Controls
             }
 
             string semanticValue = null;
-            if (!this.grammars.Any(g => g.TryRecognize(phrase, out semanticValue)))
-            {
-                semanticValue = phrase;
-            }
-
-            VuiCommand command = this.PrimaryCommands.Concat(this.SecondaryCommands).Concat(VuiCommand.OnView)
-                .FirstOrDefault(c => string.Equals(c.SemanticValue, semanticValue, StringComparison.OrdinalIgnoreCase));
+            IEnumerable<VuiCommand> offered = this.PrimaryCommands.Concat(this.SecondaryCommands).Concat(VuiCommand.OnView);
+            VuiCommand command = this.grammars.Any(g => g.TryRecognize(phrase, out semanticValue))
+                ? offered.FirstOrDefault(c => c.SemanticValue == semanticValue)
+                : offered.FirstOrDefault(c => c == VuiCommands.GoBack && string.Equals(c.DisplayText, phrase, StringComparison.OrdinalIgnoreCase));
             if (command == null)
             {
                 return false;
