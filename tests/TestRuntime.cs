@@ -12,23 +12,16 @@ using Xunit;
 namespace Microsoft.Xbox.Samples.Video.Tests
 {
     /// <summary>
-    /// The console runtime the tests run on: one application, and the UI loop run on the test's thread.
+    /// The console runtime the tests run on: an application, and the UI loop run on the test's thread.
     /// </summary>
     internal static class TestRuntime
     {
-        static TestRuntime()
-        {
-            if (Application.Current == null)
-            {
-                new Application();
-            }
-        }
-
         /// <summary>
-        /// Makes sure the application exists before the code under test looks for it.
+        /// Starts a fresh application, so nothing an earlier test left open on the console remains.
         /// </summary>
         public static void Start()
         {
+            new Application();
         }
 
         /// <summary>
