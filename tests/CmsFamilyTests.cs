@@ -4,6 +4,9 @@ using System.Linq;
 using Microsoft.Xbox.Samples.Video.Common.Authentication;
 using Microsoft.Xbox.Samples.Video.Models;
 using Microsoft.Xbox.Samples.Video.Services;
+using Microsoft.Xbox.Samples.Video.Services.Cms;
+using Microsoft.Xbox.Samples.Video.Services.Cms.Helpers;
+using Microsoft.Xbox.Samples.Video.Services.Messages;
 using Xunit;
 
 namespace Microsoft.Xbox.Samples.Video.Tests
@@ -51,7 +54,7 @@ namespace Microsoft.Xbox.Samples.Video.Tests
         }
 
         [Fact]
-        public void SearchProgramByIdInvoiceCastAndEpisodes()
+        public void SearchProgramByIdInvoiceAndCast()
         {
             using (RunningApp app = Start())
             {
@@ -59,19 +62,115 @@ namespace Microsoft.Xbox.Samples.Video.Tests
                 MovieModel movie = Assert.IsAssignableFrom<MovieModel>(Assert.Single(found));
                 Assert.Equal("Harbor Lights", movie.Title);
                 Assert.Equal("PG-13", movie.ParentalRating);
+                Assert.Empty(app.Answer<List<CoreModel>>(done => app.Get<ISearchDataProvider>().GetSearchResult("zzz", done)));
 
                 MediaContentModel byId = app.Answer<MediaContentModel>(done => app.Get<IProgramDataProvider>().GetDeepLinkedProgram(movie.Id, done, e => { }));
                 Assert.Equal("Harbor Lights", byId.Title);
-                string invoice = app.Answer<string>(done => app.Get<IInvoiceProvider>().GetInvoice(movie, done));
-                Assert.Contains("Harbor Lights", invoice);
+                Exception missing = app.Answer<Exception>(failed => app.Get<IProgramDataProvider>().GetDeepLinkedProgram(999, m => { }, failed));
+                Assert.NotNull(missing);
+                Assert.Contains("Harbor Lights", app.Answer<string>(done => app.Get<IInvoiceProvider>().GetInvoice(movie, done)));
 
-                List<CastAndCrewmemberModel> cast = app.Answer<List<CastAndCrewmemberModel>>(done => app.Get<ICastAndCrewmemberDataProvider>().GetCast(movie, done));
-                Assert.Contains("Maya Okafor", cast.Select(c => c.Name));
-                List<MediaContentModel> works = app.Answer<List<MediaContentModel>>(done => app.Get<ICastAndCrewmemberDataProvider>().GetContent(cast.First(c => c.Name == "Maya Okafor"), done));
+                var cast = app.Get<ICastAndCrewmemberDataProvider>();
+                List<CastAndCrewmemberModel> members = app.Answer<List<CastAndCrewmemberModel>>(done => cast.GetCast(movie, done));
+                CastAndCrewmemberModel maya = members.Single(c => c.Name == "Maya Okafor");
+                Assert.Equal(new[] { "Actor", "Elena Marsh" }, new[] { maya.Role, maya.Character });
+                List<MediaContentModel> works = app.Answer<List<MediaContentModel>>(done => cast.GetContent(maya, done));
                 Assert.Contains("Midnight Ferry", works.Select(w => w.Title));
-
-                SeriesModel series = app.Answer<List<CoreModel>>(done => app.Get<ISearchDataProvider>().GetSearchResult("Northwind", done)).OfType<EpisodeModel>().Select(e => (SeriesModel)null).FirstOrDefault();
+                Assert.Contains("Signal Fire", works.Select(w => w.Title));
             }
+        }
+
+        [Fact]
+        public void EpisodesOfASeriesAndTheMostRecentOne()
+        {
+            using (RunningApp app = Start())
+            {
+                SeriesModel series = app.Answer<List<MediaContentModel>>(app.Get<IVideosDataProvider>().GetFeaturedVideos).OfType<SeriesModel>().Single(s => s.Title == "Northwind Station");
+                var episodes = app.Get<IEpisodeDataProvider>();
+                List<EpisodeModel> all = app.Answer<List<EpisodeModel>>(done => episodes.GetEpisodes(series, 3, done));
+                Assert.Equal(3, all.Count);
+                EpisodeModel newest = app.Answer<EpisodeModel>(done => episodes.GetMostRecentEpisode(series, done, e => true));
+                Assert.Equal(new object[] { "Signal Fire", 2, 2, "TV-MATURE" }, new object[] { newest.Title, newest.SeasonNumber, newest.Number, newest.ParentalRating });
+                EpisodeModel allowed = app.Answer<EpisodeModel>(done => episodes.GetMostRecentEpisode(series, done, e => e.ParentalRating != "TV-MATURE"));
+                Assert.Equal("Thaw", allowed.Title);
+                Assert.Equal("Northwind Station", allowed.SeriesName);
+                Assert.Equal(4, app.Answer<List<EpisodeModel>>(done => episodes.GetEpisodes(allowed, done)).Count);
+            }
+        }
+
+        [Fact]
+        public void LiveGuideAsksForTheChannelRangeAndTheCurrentProgramming()
+        {
+            using (RunningApp app = Start())
+            {
+                var live = app.Get<ILiveDataProvider>();
+                DateTime now = DateTime.Now;
+                List<LiveChannelModel> one = app.Answer<List<LiveChannelModel>>(done => live.GetProgrammingInTimeRangeByChannelRange(now, now.AddHours(3), 1, 1, done));
+                Assert.Equal("Harbor Movies Premium", Assert.Single(one).Name);
+                Assert.Equal(PurchasingContentType.Premium, one[0].Programs[0].PurchasingContentType);
+                List<LiveChannelModel> current = app.Answer<List<LiveChannelModel>>(live.GetAllCurrentProgramming);
+                Assert.Equal(4, current.Count);
+                Assert.All(current, channel => Assert.NotEmpty(channel.Programs));
+                Assert.Throws<NotSupportedException>(() => live.GetChannels(channels => { }));
+            }
+        }
+
+        [Fact]
+        public void UserRecordKeepsBookmarksProgressSettingsHistoryAndPurchasesInTheCms()
+        {
+            string gamertag = "Cms" + Guid.NewGuid().ToString("N").Substring(0, 8);
+            MovieModel movie;
+            using (RunningApp app = new RunningApp("Cms", null, gamertag))
+            {
+                var settings = app.Get<IUserSettingsDataRepository>();
+                Assert.True(app.RunUntilShown(Pages.VodLandingPage));
+                movie = (MovieModel)app.Answer<List<CoreModel>>(done => app.Get<ISearchDataProvider>().GetSearchResult("Paper", done)).Single();
+                app.Get<IBookmarkDataRepository>().AddBookmark(movie);
+                app.Get<IPlaybackProgressDataRepository>().SetProgress(movie, TimeSpan.FromSeconds(95));
+                app.Get<IPlaybackProgressDataRepository>().SetCompleted(movie);
+                app.Get<ISearchHistoryDataRepository>().AddSearchHistory("Paper");
+                app.Get<IPurchaseHistoryDataRepository>().AddPurchasedMedia(movie, "receipt-1");
+                settings.ClosedCaptionLanguage = "fra";
+                settings.PromptedUserForUsageData = true;
+                app.RunUntil(() => false, 0.5);
+            }
+
+            using (RunningApp app = new RunningApp("Cms", null, gamertag))
+            {
+                Assert.True(app.RunUntil(() => app.Get<IBookmarkDataRepository>().IsBookmarked(movie)));
+                Assert.Equal(TimeSpan.FromSeconds(95), app.Get<IPlaybackProgressDataRepository>().GetProgress(movie));
+                Assert.True(app.Get<IPlaybackProgressDataRepository>().GetCompleted(movie));
+                Assert.Equal(new[] { "Paper" }, app.Answer<List<string>>(app.Get<ISearchHistoryDataRepository>().GetSearchHistory));
+                Assert.True(app.Get<IPurchaseHistoryDataRepository>().GetIsPurchased(movie));
+                Assert.Equal("fra", app.Get<IUserSettingsDataRepository>().ClosedCaptionLanguage);
+                List<MediaContentModel> bookmarked = new List<MediaContentModel>();
+                app.Get<IBookmarkDataRepository>().GetBookmarkedContentForAllUsers(bookmarked.Add);
+                Assert.True(app.RunUntil(() => bookmarked.Any(b => b.Title == "Paper Rockets")));
+                Assert.True(app.RunUntilShown(Pages.VodLandingPage));
+            }
+        }
+
+        [Fact]
+        public void TokenIsRefusedWithoutAnXboxToken()
+        {
+            using (RunningApp app = Start())
+            {
+                bool answered = false;
+                app.Get<IAuthenticationProvider>().GetAppToken(new byte[0], (bool success, AuthResponseModel response) => answered = true);
+                Assert.True(app.RunUntilShown(Pages.ErrorPromptPage));
+                Assert.False(answered);
+            }
+        }
+
+        [Fact]
+        public void AddressesAreBuiltOnTheServerAddressGivenAtLaunch()
+        {
+            CmsSettings.ServerAddress = null;
+            Assert.Equal("https://dev.videoservice.example/cms2/Live/channels.xml?index=2&resultsize=3&startdatetime=86400&enddatetime=86460", CmsReferenceUriHelper.GetLiveChannelsUri(2, 3, new DateTime(1980, 1, 7), new DateTime(1980, 1, 7, 0, 1, 0)).OriginalString);
+            CmsSettings.ServerAddress = new Uri("http://127.0.0.1:5080/");
+            Assert.Equal("http://127.0.0.1:5080/cms/VOD/category/Comedy/videos.xml?sort=Popularity&filter=Movie&resultsize=20", CmsReferenceUriHelper.GetCategoryContentUri("Comedy", CmsResultsSort.Popularity, CmsResultsFilter.Movie).OriginalString);
+            Assert.Equal("http://127.0.0.1:5080/auth/token", CmsReferenceUriHelper.GetApplicationTokenUri.OriginalString);
+            CmsSettings.ServerAddress = null;
         }
     }
 }
