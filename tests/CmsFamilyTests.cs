@@ -125,14 +125,22 @@ namespace Microsoft.Xbox.Samples.Video.Tests
                 var settings = app.Get<IUserSettingsDataRepository>();
                 Assert.True(app.RunUntilShown(Pages.VodLandingPage));
                 movie = (MovieModel)app.Answer<List<CoreModel>>(done => app.Get<ISearchDataProvider>().GetSearchResult("Paper", done)).Single();
-                app.Get<IBookmarkDataRepository>().AddBookmark(movie);
-                app.Get<IPlaybackProgressDataRepository>().SetProgress(movie, TimeSpan.FromSeconds(95));
-                app.Get<IPlaybackProgressDataRepository>().SetCompleted(movie);
-                app.Get<ISearchHistoryDataRepository>().AddSearchHistory("Paper");
-                app.Get<IPurchaseHistoryDataRepository>().AddPurchasedMedia(movie, "receipt-1");
                 settings.ClosedCaptionLanguage = "fra";
                 settings.PromptedUserForUsageData = true;
-                app.RunUntil(() => false, 0.5);
+
+                // Each change sends the whole record, so each is let through before the next.
+                foreach (Action change in new Action[]
+                {
+                    () => app.Get<IBookmarkDataRepository>().AddBookmark(movie),
+                    () => app.Get<IPlaybackProgressDataRepository>().SetProgress(movie, TimeSpan.FromSeconds(95)),
+                    () => app.Get<IPlaybackProgressDataRepository>().SetCompleted(movie),
+                    () => app.Get<ISearchHistoryDataRepository>().AddSearchHistory("Paper"),
+                    () => app.Get<IPurchaseHistoryDataRepository>().AddPurchasedMedia(movie, "receipt-1"),
+                })
+                {
+                    change();
+                    app.RunUntil(() => false, 0.2);
+                }
             }
 
             using (RunningApp app = new RunningApp("Cms", null, gamertag))
@@ -143,7 +151,7 @@ namespace Microsoft.Xbox.Samples.Video.Tests
                 Assert.Equal(new[] { "Paper" }, app.Answer<List<string>>(app.Get<ISearchHistoryDataRepository>().GetSearchHistory));
                 Assert.True(app.Get<IPurchaseHistoryDataRepository>().GetIsPurchased(movie));
                 Assert.Equal("fra", app.Get<IUserSettingsDataRepository>().ClosedCaptionLanguage);
-                List<MediaContentModel> bookmarked = new List<MediaContentModel>();
+                var bookmarked = new System.Collections.Concurrent.ConcurrentBag<MediaContentModel>();
                 app.Get<IBookmarkDataRepository>().GetBookmarkedContentForAllUsers(bookmarked.Add);
                 Assert.True(app.RunUntil(() => bookmarked.Any(b => b.Title == "Paper Rockets")));
                 Assert.True(app.RunUntilShown(Pages.VodLandingPage));

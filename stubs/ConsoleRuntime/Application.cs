@@ -60,7 +60,7 @@ namespace System.Windows
             Microsoft.Xna.Framework.Audio.SoundEffect.Restart();
             Microsoft.Xbox.Controls.VuiBar.Restart();
             Microsoft.Xbox.Input.Kinect.Restart();
-            System.Windows.Input.FocusManager.Focused = null;
+            System.Windows.Input.FocusManager.Restart();
         }
 
         /// <summary>
@@ -117,6 +117,31 @@ namespace System.Windows
 
             string file = Path.Combine(AppContext.BaseDirectory, path);
             return File.Exists(file) ? new Resources.StreamResourceInfo(File.OpenRead(file)) : null;
+        }
+
+        /// <summary>
+        /// Loads a component's XAML from a resource ("/Assembly;component/Path.xaml") onto the component:
+        /// the elements it describes become the component's content.
+        /// </summary>
+        /// <param name="component">The component, e.g. a user control whose generated code calls this.</param>
+        /// <param name="resourceLocator">The XAML resource's address.</param>
+        public static void LoadComponent(object component, Uri resourceLocator)
+        {
+            if (component == null || resourceLocator == null)
+            {
+                throw new ArgumentNullException(component == null ? "component" : "resourceLocator");
+            }
+
+            Resources.StreamResourceInfo info = GetResourceStream(resourceLocator);
+            if (info == null)
+            {
+                throw new ArgumentException("There is no resource at " + resourceLocator.OriginalString + ".", "resourceLocator");
+            }
+
+            using (Stream xaml = info.Stream)
+            {
+                Markup.ComponentReader.Load(component, xaml);
+            }
         }
 
         /// <summary>

@@ -1,8 +1,10 @@
 // Stands in for the console's Silverlight-based UI runtime: the dependency-property store with change
-// callbacks, and the element tree that the app's code sets and walks. No layout or rendering engine.
+// callbacks and the bindings set on it, and the element tree that the app's code sets and walks. No layout
+// or rendering engine.
 namespace System.Windows
 {
     using System.Collections.Generic;
+    using System.Windows.Data;
     using System.Windows.Threading;
 
     /// <summary>
@@ -96,6 +98,8 @@ namespace System.Windows
     /// </summary>
     public class DependencyProperty
     {
+        private static readonly List<DependencyProperty> InheritedList = new List<DependencyProperty>();
+
         private DependencyProperty(string name, Type propertyType, PropertyMetadata metadata)
         {
             this.Name = name;
@@ -116,6 +120,17 @@ namespace System.Windows
         internal PropertyMetadata Metadata { get; private set; }
 
         /// <summary>
+        /// Gets or sets a value indicating whether an element without a value of its own takes its
+        /// parent's (as the data context does).
+        /// </summary>
+        internal bool Inherits { get; set; }
+
+        internal static IList<DependencyProperty> InheritedProperties
+        {
+            get { lock (InheritedList) { return InheritedList.ToArray(); } }
+        }
+
+        /// <summary>
         /// Registers a property.
         /// </summary>
         /// <param name="name">The name.</param>
@@ -126,6 +141,25 @@ namespace System.Windows
         public static DependencyProperty Register(string name, Type propertyType, Type ownerType, PropertyMetadata typeMetadata)
         {
             return new DependencyProperty(name, propertyType, typeMetadata);
+        }
+
+        /// <summary>
+        /// Registers a property that an element without a value of its own takes from its parent.
+        /// </summary>
+        /// <param name="name">The name.</param>
+        /// <param name="propertyType">The value type.</param>
+        /// <param name="ownerType">The owner type.</param>
+        /// <param name="typeMetadata">The default value and change callback.</param>
+        /// <returns>The property.</returns>
+        internal static DependencyProperty RegisterInherited(string name, Type propertyType, Type ownerType, PropertyMetadata typeMetadata)
+        {
+            DependencyProperty property = new DependencyProperty(name, propertyType, typeMetadata) { Inherits = true };
+            lock (InheritedList)
+            {
+                InheritedList.Add(property);
+            }
+
+            return property;
         }
 
         /// <summary>
@@ -149,6 +183,13 @@ namespace System.Windows
     {
         private readonly Dictionary<DependencyProperty, object> values = new Dictionary<DependencyProperty, object>();
 
+        private readonly Dictionary<DependencyProperty, BindingExpression> bindings = new Dictionary<DependencyProperty, BindingExpression>();
+
+        /// <summary>
+        /// Raised after a property's value has changed, for the bindings that read it.
+        /// </summary>
+        internal event EventHandler<DependencyPropertyChangedEventArgs> ValueChanged;
+
         /// <summary>
         /// Gets the UI dispatcher.
         /// </summary>
@@ -165,37 +206,54 @@ namespace System.Windows
         public object GetValue(DependencyProperty dp)
         {
             object value;
-            return this.values.TryGetValue(dp, out value) ? value : dp.Metadata.DefaultValue;
+            if (this.values.TryGetValue(dp, out value))
+            {
+                return value;
+            }
+
+            UIElement element = this as UIElement;
+            if (dp.Inherits && element != null && element.VisualParent != null)
+            {
+                return element.VisualParent.GetValue(dp);
+            }
+
+            return dp.Metadata.DefaultValue;
         }
 
         /// <summary>
-        /// Sets a property's value; a changed value calls the property's change callback.
+        /// Sets a property's value; a changed value calls the property's change callback. A one-way
+        /// binding on the property is replaced by the value; a two-way binding passes it to its source.
         /// </summary>
         /// <param name="dp">The property.</param>
         /// <param name="value">The value.</param>
         public void SetValue(DependencyProperty dp, object value)
         {
-            object oldValue = this.GetValue(dp);
-            this.values[dp] = value;
-            if (!object.Equals(oldValue, value) && dp.Metadata.PropertyChangedCallback != null)
+            BindingExpression binding;
+            if (this.bindings.TryGetValue(dp, out binding))
             {
-                dp.Metadata.PropertyChangedCallback(this, new DependencyPropertyChangedEventArgs(dp, oldValue, value));
+                if (binding.ParentBinding.Mode == BindingMode.TwoWay)
+                {
+                    binding.UpdateSource(value);
+                }
+                else
+                {
+                    this.RemoveBinding(dp);
+                }
             }
+
+            this.SetValueFromBinding(dp, value);
         }
 
         /// <summary>
-        /// Clears a property's value, so it has its default again.
+        /// Clears a property's value and any binding on it, so it has its default again.
         /// </summary>
         /// <param name="dp">The property.</param>
         public void ClearValue(DependencyProperty dp)
         {
+            this.RemoveBinding(dp);
             object oldValue = this.GetValue(dp);
             this.values.Remove(dp);
-            object newValue = this.GetValue(dp);
-            if (!object.Equals(oldValue, newValue) && dp.Metadata.PropertyChangedCallback != null)
-            {
-                dp.Metadata.PropertyChangedCallback(this, new DependencyPropertyChangedEventArgs(dp, oldValue, newValue));
-            }
+            this.Changed(dp, oldValue, this.GetValue(dp));
         }
 
         /// <summary>
@@ -205,6 +263,69 @@ namespace System.Windows
         public bool CheckAccess()
         {
             return this.Dispatcher.CheckAccess();
+        }
+
+        internal bool HasLocalValue(DependencyProperty dp)
+        {
+            return this.values.ContainsKey(dp);
+        }
+
+        internal BindingExpression GetBinding(DependencyProperty dp)
+        {
+            BindingExpression binding;
+            return this.bindings.TryGetValue(dp, out binding) ? binding : null;
+        }
+
+        internal void AddBinding(DependencyProperty dp, BindingExpression binding)
+        {
+            this.RemoveBinding(dp);
+            this.bindings[dp] = binding;
+        }
+
+        internal void RemoveBinding(DependencyProperty dp)
+        {
+            BindingExpression binding;
+            if (this.bindings.TryGetValue(dp, out binding))
+            {
+                this.bindings.Remove(dp);
+                binding.Detach();
+            }
+        }
+
+        internal void SetValueFromBinding(DependencyProperty dp, object value)
+        {
+            object oldValue = this.GetValue(dp);
+            this.values[dp] = value;
+            this.Changed(dp, oldValue, value);
+        }
+
+        internal void RaiseValueChanged(DependencyProperty dp, object oldValue, object newValue)
+        {
+            EventHandler<DependencyPropertyChangedEventArgs> handler = this.ValueChanged;
+            if (handler != null)
+            {
+                handler(this, new DependencyPropertyChangedEventArgs(dp, oldValue, newValue));
+            }
+        }
+
+        private void Changed(DependencyProperty dp, object oldValue, object newValue)
+        {
+            if (object.Equals(oldValue, newValue))
+            {
+                return;
+            }
+
+            if (dp.Metadata.PropertyChangedCallback != null)
+            {
+                dp.Metadata.PropertyChangedCallback(this, new DependencyPropertyChangedEventArgs(dp, oldValue, newValue));
+            }
+
+            this.RaiseValueChanged(dp, oldValue, newValue);
+            UIElement element = this as UIElement;
+            if (dp.Inherits && element != null)
+            {
+                element.PropagateInherited(dp, oldValue, newValue);
+            }
         }
     }
 }

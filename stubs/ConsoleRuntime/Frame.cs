@@ -451,6 +451,12 @@ namespace Microsoft.Xbox.Controls
         public bool IsRecognitionStarted { get; private set; }
 
         /// <summary>
+        /// Gets or sets a value indicating whether the voice bar is up and listening to the user (after the
+        /// user has said "Xbox"); the console sets it.
+        /// </summary>
+        public bool IsActiveListening { get; set; }
+
+        /// <summary>
         /// Gets the primary commands.
         /// </summary>
         public ObservableCollection<VuiCommand> PrimaryCommands { get; private set; }

@@ -198,13 +198,6 @@ namespace System.Windows.Controls
         /// </summary>
         public Stretch Stretch { get; set; }
     }
-
-    /// <summary>
-    /// A panel laid out in rows and columns.
-    /// </summary>
-    public class Grid : Panel
-    {
-    }
 }
 
 namespace Microsoft.Xna.Framework.Audio
