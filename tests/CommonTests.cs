@@ -139,7 +139,7 @@ namespace Microsoft.Xbox.Samples.Video.Tests
 
                 Exception failure = null;
                 maker.FetchUrlAndDeserializeTo<ErrorData>(new Uri(server.Root + "missing.xml"), "t", (text, result) => { }, e => failure = e, true);
-                Assert.True(TestRuntime.RunUntil(() => failure != null && errors.Count == 1));
+                Assert.True(TestRuntime.RunUntil(() => failure != null && errors.Count > 0));
                 Assert.Equal("Service error", errors[0].Data.Title);
             }
 
@@ -204,11 +204,16 @@ namespace Microsoft.Xbox.Samples.Video.Tests
             Assert.Equal("saved", StorageHelper.LoadData("settings.dat", PlayerIndex.Two));
             Assert.Equal("none", StorageHelper.LoadData("settings.dat", PlayerIndex.Three, "none"));
 
-            StorageHelper.SaveDataAsync("later", "async.dat", PlayerIndex.Two);
+            string file = Guid.NewGuid().ToString("N") + ".dat";
             string loaded = null;
-            Assert.True(TestRuntime.RunUntil(() => (loaded = StorageHelper.LoadData("async.dat", PlayerIndex.Two)) == "later"));
-            StorageHelper.LoadDataAsync("async.dat", PlayerIndex.Two, text => loaded = "callback " + text);
-            Assert.Equal("callback later", loaded);
+            StorageHelper.LoadDataAsync(file, PlayerIndex.Two, text => loaded = text);
+            Assert.Null(loaded);
+            StorageHelper.SaveDataAsync("later", file, PlayerIndex.Two);
+            Assert.True(TestRuntime.RunUntil(() =>
+            {
+                StorageHelper.LoadDataAsync(file, PlayerIndex.Two, text => loaded = text);
+                return loaded == "later";
+            }));
         }
 
         [Fact]

@@ -17,11 +17,12 @@ namespace Microsoft.Xbox.Samples.Video.Tests
     internal static class TestRuntime
     {
         /// <summary>
-        /// Starts a fresh application, so nothing an earlier test left open on the console remains.
+        /// Starts a fresh application and messenger, so nothing an earlier test left open remains.
         /// </summary>
         public static void Start()
         {
             new Application();
+            GalaSoft.MvvmLight.Messaging.Messenger.Reset();
         }
 
         /// <summary>
