@@ -12,9 +12,6 @@ namespace CmsServer
         /// <summary>Gets or sets the currency written on invoices.</summary>
         public string Currency { get; set; }
 
-        /// <summary>Gets or sets the licence agreement.</summary>
-        public EulaData Eula { get; set; }
-
         /// <summary>Gets or sets the category names, in the order the service lists them.</summary>
         public List<string> Categories { get; set; }
 
@@ -32,21 +29,6 @@ namespace CmsServer
 
         /// <summary>Gets or sets the content provider accounts that a gamer can associate.</summary>
         public List<Account> Accounts { get; set; }
-    }
-
-    /// <summary>
-    /// The licence agreement.
-    /// </summary>
-    public sealed class EulaData
-    {
-        /// <summary>Gets or sets the version.</summary>
-        public string Version { get; set; }
-
-        /// <summary>Gets or sets the sub title.</summary>
-        public string SubTitle { get; set; }
-
-        /// <summary>Gets or sets the text.</summary>
-        public string Text { get; set; }
     }
 
     /// <summary>

@@ -82,16 +82,6 @@ namespace CmsServer
         }
 
         /// <summary>
-        /// GET VOD/videos.xml?sort=&amp;filter=&amp;resultsize=.
-        /// </summary>
-        /// <param name="request">The request.</param>
-        /// <returns>All movies and series.</returns>
-        public IResult AllVideos(HttpRequest request)
-        {
-            return this.Browse(null, request);
-        }
-
-        /// <summary>
         /// GET VOD/featured/videos.xml?resultsize=.
         /// </summary>
         /// <param name="request">The request.</param>
@@ -359,20 +349,6 @@ namespace CmsServer
 
             this.users.SaveUserRecord(xuid, body);
             return Xml(FeedWriter.Response(CodeSuccess, "User " + xuid + " saved.", null));
-        }
-
-        /// <summary>
-        /// GET Eula/Eula.xml.
-        /// </summary>
-        /// <returns>The licence agreement.</returns>
-        public IResult Eula()
-        {
-            if (this.catalogue.Data.Eula == null)
-            {
-                return Error(StatusCodes.Status404NotFound, CodeNotFound, "The catalogue has no licence agreement.");
-            }
-
-            return Xml(FeedWriter.Eula(this.catalogue.Data.Eula));
         }
 
         private static IResult Xml(string text)

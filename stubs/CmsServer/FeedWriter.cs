@@ -140,20 +140,6 @@ namespace CmsServer
                 new XElement("NotifiedPresenceSharing", false)));
         }
 
-        /// <summary>
-        /// Writes the licence agreement as EULA/version, sub_title and text.
-        /// </summary>
-        /// <param name="eula">The licence agreement.</param>
-        /// <returns>The XML text.</returns>
-        public static string Eula(EulaData eula)
-        {
-            return Write(new XElement(
-                "EULA",
-                new XElement("version", eula.Version),
-                new XElement("sub_title", eula.SubTitle),
-                new XElement("text", eula.Text)));
-        }
-
         private static XElement Rss(XElement channel)
         {
             return new XElement(
