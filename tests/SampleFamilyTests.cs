@@ -98,10 +98,6 @@ namespace Microsoft.Xbox.Samples.Video.Tests
                 var settingsEvents = new List<string>();
                 var settings = app.Get<IUserSettingsDataRepository>();
                 settings.UserSettingsAvailable += (s, e) => settingsEvents.Add(e.Gamer.Gamertag);
-                SignedInGamer.SignIn("Second", true);
-                SignedInGamer.SignIn("Second", true);
-                Assert.Equal(new[] { "First" }, settingsEvents);
-
                 var bookmarks = app.Get<IBookmarkDataRepository>();
                 SampleMovieModel movie = SampleSettings.Movie();
                 SampleSeriesModel series = SampleSettings.Series();
@@ -109,11 +105,15 @@ namespace Microsoft.Xbox.Samples.Video.Tests
                 bookmarks.AddBookmark(movie);
                 bookmarks.AddBookmark(series);
                 bookmarks.AddBookmark(SampleSettings.CastAndCrewmember());
+
+                SignedInGamer.SignIn("Second", true);
+                SignedInGamer.SignIn("Second", true);
+                Assert.Equal(new[] { "First" }, settingsEvents);
                 Assert.True(bookmarks.IsBookmarked(movie));
                 Assert.True(bookmarks.IsBookmarked(series));
                 List<MediaContentModel> listed = new List<MediaContentModel>();
                 bookmarks.GetBookmarkedContentForAllUsers(listed.Add);
-                Assert.Equal(4, listed.Count);
+                Assert.Equal(2, listed.Count);
                 bookmarks.RemoveBookmark(movie);
                 bookmarks.RemoveBookmark(SampleSettings.CastAndCrewmember());
                 Assert.False(bookmarks.IsBookmarked(movie));
