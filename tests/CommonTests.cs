@@ -289,7 +289,7 @@ namespace Microsoft.Xbox.Samples.Video.Tests
         public void RatingTextAndNumbersConvertBothWays()
         {
             int level, type;
-            foreach (string rating in new[] { "G", "PG", "PG-13", "R", "NC-17", "TV-Y", "TV-Y7", "TV-G", "TV-PG", "TV-14" })
+            foreach (string rating in new[] { "G", "PG", "PG-13", "R", "NC-17", "TV-Y", "TV-Y7", "TV-Y7FV", "TV-G", "TV-PG", "TV-14", "TV-MATURE" })
             {
                 ContentRatingHelper.GetRatingIntegerFromDalradexRatingString(" " + rating.ToLowerInvariant() + " ", out level, out type);
                 Assert.Equal(rating, ContentRatingHelper.GetSematicRatingValue(type, 0, level));
@@ -299,7 +299,6 @@ namespace Microsoft.Xbox.Samples.Video.Tests
             Assert.Equal("TV-MATURE", ContentRatingHelper.GetSematicRatingValue(type, 0, level));
             ContentRatingHelper.GetRatingIntegerFromDalradexRatingString("E10+", out level, out type);
             Assert.Equal(new[] { -1, -1 }, new[] { level, type });
-            Assert.Equal("TV-Y7FV", ContentRatingHelper.GetSematicRatingValue(2, 0, 4));
             Assert.Equal("All content allowed", ContentRatingHelper.GetSematicRatingValue(2, 3, 255));
             Assert.Equal(string.Empty, ContentRatingHelper.GetSematicRatingValue(1, 1, 4));
         }
