@@ -313,11 +313,10 @@ namespace CmsServer
         /// </summary>
         /// <param name="xuid">The Xbox user id.</param>
         /// <param name="request">The request.</param>
-        /// <param name="requireToken">Whether the root is the authenticated one.</param>
         /// <returns>The stored record, or an empty CmsUserModel when none was stored.</returns>
-        public IResult GetUser(string xuid, HttpRequest request, bool requireToken)
+        public IResult GetUser(string xuid, HttpRequest request)
         {
-            IResult refusal = this.CheckUserRequest(xuid, request, requireToken);
+            IResult refusal = this.CheckUserRequest(xuid, request);
             if (refusal != null)
             {
                 return refusal;
@@ -331,11 +330,10 @@ namespace CmsServer
         /// </summary>
         /// <param name="xuid">The Xbox user id.</param>
         /// <param name="request">The request.</param>
-        /// <param name="requireToken">Whether the root is the authenticated one.</param>
         /// <returns>Response Code 0 once stored.</returns>
-        public async Task<IResult> PutUser(string xuid, HttpRequest request, bool requireToken)
+        public async Task<IResult> PutUser(string xuid, HttpRequest request)
         {
-            IResult refusal = this.CheckUserRequest(xuid, request, requireToken);
+            IResult refusal = this.CheckUserRequest(xuid, request);
             if (refusal != null)
             {
                 return refusal;
@@ -489,9 +487,9 @@ namespace CmsServer
         }
 
         /// <summary>
-        /// Checks the xuid is a number and, on the authenticated root, that a token came along.
+        /// Checks the xuid is a number and that a token came along.
         /// </summary>
-        private IResult CheckUserRequest(string xuid, HttpRequest request, bool requireToken)
+        private IResult CheckUserRequest(string xuid, HttpRequest request)
         {
             ulong number;
             if (!ulong.TryParse(xuid, NumberStyles.None, CultureInfo.InvariantCulture, out number))
@@ -501,7 +499,7 @@ namespace CmsServer
 
             string token;
             string error;
-            if (requireToken && !TryReadToken(request, out token, out error))
+            if (!TryReadToken(request, out token, out error))
             {
                 return Error(StatusCodes.Status401Unauthorized, CodeUnauthorized, error);
             }

@@ -72,8 +72,8 @@ namespace CmsServer
             app.MapGet("/cms/VOD/series/{id}/videos.xml", (string id) => endpoints.SeriesVideos(id));
             app.MapGet("/cms/VOD/castandcrew/{id}/videos.xml", (string id, HttpRequest request) => endpoints.CastVideos(id, request));
             app.MapGet("/cms/VOD/search.xml", (HttpRequest request) => endpoints.Search(request));
-            app.MapGet("/cms/user/{xuid}", (string xuid, HttpRequest request) => endpoints.GetUser(xuid, request, true));
-            app.MapPut("/cms/user/{xuid}", (string xuid, HttpRequest request) => endpoints.PutUser(xuid, request, true));
+            app.MapGet("/cms/user/{xuid}", (string xuid, HttpRequest request) => endpoints.GetUser(xuid, request));
+            app.MapPut("/cms/user/{xuid}", (string xuid, HttpRequest request) => endpoints.PutUser(xuid, request));
 
             // Live channels and invoices.
             app.MapGet("/cms2/Live/channels.xml", (HttpRequest request) => endpoints.LiveChannels(request));
