@@ -143,14 +143,6 @@ namespace System.Windows.Threading
             }
         }
 
-        /// <summary>
-        /// Runs the queued work, and what it queues in turn, until the queue is empty.
-        /// </summary>
-        public void RunPending()
-        {
-            this.Run(() => { lock (this.queue) { return this.queue.Count == 0; } }, TimeSpan.FromSeconds(30));
-        }
-
         internal void Restart()
         {
             lock (this.queue)

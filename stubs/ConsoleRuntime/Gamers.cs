@@ -220,7 +220,7 @@ namespace Microsoft.Xna.Framework.GamerServices
                     Gamertag = gamertag,
                     PlayerIndex = index,
                     IsSignedInToLive = signedInToLive,
-                    Xuid = 2533274790000000UL + (ulong)(uint)gamertag.GetHashCode() % 1000000UL,
+                    Xuid = 2533274790000000UL + Encoding.UTF8.GetBytes(gamertag).Aggregate(0UL, (hash, b) => ((hash * 31) + b) % 1000000UL),
                 };
                 Gamers.Add(gamer);
                 Gamers.Sort((a, b) => a.PlayerIndex.CompareTo(b.PlayerIndex));
