@@ -308,9 +308,9 @@ namespace Microsoft.Xbox.Samples.Video.Tests
         {
             Item kept = new Item { Id = "1", Text = "old" };
             Item dropped = new Item { Id = "2", Text = "old" };
-            Holder old = new Holder { Name = "old", Items = new List<Item> { kept, dropped } };
+            Holder old = new Holder { Name = "old", Items = new List<Item> { kept, dropped }, Tags = new List<string> { "noir", "rain" } };
             List<Item> oldItems = old.Items;
-            Holder fresh = new Holder { Name = "new", Items = new List<Item> { new Item { Id = "1", Text = "new" }, new Item { Id = "3", Text = "new" } } };
+            Holder fresh = new Holder { Name = "new", Items = new List<Item> { new Item { Id = "1", Text = "new" }, new Item { Id = "3", Text = "new" } }, Tags = "noir rain".Split(' ').ToList() };
 
             old.Merge(fresh);
 
@@ -319,6 +319,7 @@ namespace Microsoft.Xbox.Samples.Video.Tests
             Assert.Equal(new[] { "3", "1" }, old.Items.Select(i => i.Id));
             Assert.Same(kept, old.Items[1]);
             Assert.Equal("new", kept.Text);
+            Assert.Equal(new[] { "noir", "rain" }, old.Tags);
             Assert.Throws<ArgumentException>(() => kept.Merge(old));
         }
 
@@ -361,6 +362,8 @@ namespace Microsoft.Xbox.Samples.Video.Tests
             public string Name { get; set; }
 
             public List<Item> Items { get; set; }
+
+            public List<string> Tags { get; set; }
         }
     }
 }

@@ -67,9 +67,9 @@ namespace Microsoft.Xbox.Samples.Video.Common.Merge
                                 processedOldInstances.Add(mergeableOldInstance);
                             }
                         }
-                        else if (newInstance == oldInstance)
+                        else if (newInstance.Equals(oldInstance))
                         {
-                            // not both Mergeable, so the same instance is merged by default compare
+                            // not both Mergeable, so equal instances are merged by default compare
                             Merge(oldInstance, newInstance);
                             merged = true;
                             processedOldInstances.Add(oldInstance);
