@@ -252,6 +252,11 @@ namespace Microsoft.Xbox.Samples.Video.Tests
                 SignedInGamer.SignOut(gamertag);
                 SignedInGamer.SignOut("Offline");
                 Assert.True(app.RunUntilShown(Pages.SignInPage));
+                Assert.Null(users.AuthenticatedUser);
+                SignedInGamer.SignIn(gamertag, true);
+                Assert.True(app.RunUntilShown(Pages.VodLandingPage));
+                Assert.True(app.RunUntil(() => users.AuthenticatedUser != null));
+                Assert.False(users.AuthenticatedUser.IsNewEula);
             }
 
             using (RunningApp app = new RunningApp("Sample", "[guide]", gamertag))

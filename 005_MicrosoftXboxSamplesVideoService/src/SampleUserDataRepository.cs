@@ -27,8 +27,7 @@ namespace Microsoft.Xbox.Samples.Video.Services.Sample
           IPurchaseHistoryDataRepository
     {
         /// <summary>
-        /// Keyed by gamertag. Users are only ever added, never removed, and all data lives in
-        /// memory only.
+        /// Keyed by gamertag. A user is removed on sign-out, and all data lives in memory only.
         /// </summary>
         private Dictionary<string, SampleUserModel> users = new Dictionary<string, SampleUserModel>();
 
@@ -113,6 +112,7 @@ namespace Microsoft.Xbox.Samples.Video.Services.Sample
 
         private void OnXboxLiveUserSignedOut(XboxLiveUserSignedOutMessage obj)
         {
+            users.Remove(obj.GamerTag);
         }
 
         /// <summary>

@@ -115,7 +115,7 @@ namespace Microsoft.Xbox.Samples.Video.Services.XboxAuthorization
         private void RemoveAuthenticatedUsers()
         {
             // With Xbox Live access, only repository entries whose gamer tag is not in the
-            // signed-in list are removed. Without it, every signed-in gamer is removed as well.
+            // signed-in list are removed. Without it, every authenticated user is removed.
             if (this.SignedInGamerProvider.SignedInGamersHaveXboxLiveAccess())
             {
                 var signedInGamers = this.SignedInGamerProvider.SignedInGamers
@@ -135,9 +135,9 @@ namespace Microsoft.Xbox.Samples.Video.Services.XboxAuthorization
             }
             else
             {
-                foreach (var gamer in this.SignedInGamerProvider.SignedInGamers)
+                foreach (var gamertag in this.AuthenticatedUserRepository.AuthenticatedUserGamerTags())
                 {
-                    this.AuthenticatedUserRepository.RemoveAuthenticatedUser(gamer.Gamertag);
+                    this.AuthenticatedUserRepository.RemoveAuthenticatedUser(gamertag);
                 }
             }
         }
