@@ -1,10 +1,13 @@
 // Stands in for the console's Silverlight-based UI runtime: the controls the app's code derives from or
-// creates (user controls, buttons, items controls, the grid), templates made from a factory in code, styles
-// with setters, template part and visual state declarations, and the visual state a control went to.
-// Nothing is drawn, items are not turned into elements, and the grid does not lay out its cells.
+// creates (user controls, buttons, items controls, the grid), templates made from a factory in code or read
+// from XAML, styles with setters, template part and visual state declarations, the visual state groups of a
+// template, and the visual state a control went to. Nothing is drawn or animated, items are not turned into
+// elements, and the grid does not lay out its cells.
 namespace System.Windows
 {
+    using System.Collections;
     using System.Collections.ObjectModel;
+    using System.Linq;
     using System.Windows.Controls;
 
     /// <summary>
@@ -42,20 +45,59 @@ namespace System.Windows
     }
 
     /// <summary>
-    /// Moves controls between their visual states and keeps the state each control is in.
+    /// A visual state of a template.
+    /// </summary>
+    public class VisualState : DependencyObject
+    {
+        /// <summary>
+        /// Gets or sets the state's name.
+        /// </summary>
+        public string Name { get; set; }
+    }
+
+    /// <summary>
+    /// A group of visual states of a template, of which a control is in one at a time.
+    /// </summary>
+    public class VisualStateGroup : DependencyObject
+    {
+        /// <summary>
+        /// Initializes a new instance of the <see cref="VisualStateGroup"/> class.
+        /// </summary>
+        public VisualStateGroup()
+        {
+            this.States = new Collection<VisualState>();
+        }
+
+        /// <summary>
+        /// Gets or sets the group's name.
+        /// </summary>
+        public string Name { get; set; }
+
+        /// <summary>
+        /// Gets the states.
+        /// </summary>
+        public Collection<VisualState> States { get; private set; }
+    }
+
+    /// <summary>
+    /// Moves controls between the visual states their templates declare and keeps the state each control
+    /// is in.
     /// </summary>
     public class VisualStateManager : DependencyObject
     {
         private static readonly DependencyProperty CurrentStateProperty =
             DependencyProperty.RegisterAttached("CurrentState", typeof(string), typeof(VisualStateManager), null);
 
+        private static readonly DependencyProperty VisualStateGroupsProperty =
+            DependencyProperty.RegisterAttached("VisualStateGroups", typeof(IList), typeof(VisualStateManager), null);
+
         /// <summary>
-        /// Moves a control to a visual state; nothing is animated.
+        /// Moves a control to a visual state that its applied template declares; nothing is animated.
         /// </summary>
         /// <param name="control">The control.</param>
         /// <param name="stateName">The state.</param>
         /// <param name="useTransitions">Whether the change would be animated.</param>
-        /// <returns>True.</returns>
+        /// <returns>True when the template has the state; false, and the state is unchanged, otherwise.</returns>
         public static bool GoToState(Control control, string stateName, bool useTransitions)
         {
             if (control == null || stateName == null)
@@ -63,8 +105,31 @@ namespace System.Windows
                 throw new ArgumentNullException(control == null ? "control" : "stateName");
             }
 
+            FrameworkElement root = control.TemplateRoot;
+            if (root == null || !GetVisualStateGroups(root).Cast<VisualStateGroup>().Any(g => g.States.Any(s => s.Name == stateName)))
+            {
+                return false;
+            }
+
             control.SetValue(CurrentStateProperty, stateName);
             return true;
+        }
+
+        /// <summary>
+        /// Gets the visual state groups declared on an element, the root of a template.
+        /// </summary>
+        /// <param name="obj">The element.</param>
+        /// <returns>The groups, to which more can be added.</returns>
+        public static IList GetVisualStateGroups(FrameworkElement obj)
+        {
+            IList groups = (IList)obj.GetValue(VisualStateGroupsProperty);
+            if (groups == null)
+            {
+                groups = new Collection<VisualStateGroup>();
+                obj.SetValue(VisualStateGroupsProperty, groups);
+            }
+
+            return groups;
         }
 
         /// <summary>
@@ -189,13 +254,23 @@ namespace System.Windows.Controls
     /// </summary>
     public class ControlTemplate
     {
-        private readonly Func<FrameworkElement> factory;
+        private readonly Func<Control, FrameworkElement> factory;
 
         /// <summary>
         /// Initializes a new instance of the <see cref="ControlTemplate"/> class.
         /// </summary>
         /// <param name="factory">Makes a new copy of the template's elements, named parts included.</param>
         public ControlTemplate(Func<FrameworkElement> factory)
+            : this(factory == null ? null : new Func<Control, FrameworkElement>(templatedParent => factory()))
+        {
+        }
+
+        /// <summary>
+        /// Initializes a new instance of the <see cref="ControlTemplate"/> class whose elements read
+        /// values of the control they are made for (a template read from XAML, with template bindings).
+        /// </summary>
+        /// <param name="factory">Makes a new copy of the template's elements for a control.</param>
+        internal ControlTemplate(Func<Control, FrameworkElement> factory)
         {
             if (factory == null)
             {
@@ -210,9 +285,9 @@ namespace System.Windows.Controls
         /// </summary>
         public Type TargetType { get; set; }
 
-        internal FrameworkElement CreateRoot()
+        internal FrameworkElement CreateRoot(Control templatedParent)
         {
-            return this.factory();
+            return this.factory(templatedParent);
         }
     }
 

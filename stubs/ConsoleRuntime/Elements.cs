@@ -1,7 +1,8 @@
 // Stands in for the console's Silverlight-based UI runtime: the element types the app's code sets or walks.
 // An element keeps its properties, its parent and its children; focus moves between controls and raises
-// GotFocus and LostFocus up the tree; a control takes its template when someone applies it. Nothing is
-// drawn, and there is no layout pass: Measure and Arrange run the element's own overrides when called.
+// GotFocus and LostFocus up the tree; a control takes its template when someone applies it, from its default
+// style in its assembly's themes/generic.xaml when it has no template of its own. Nothing is drawn, and there
+// is no layout pass: Measure and Arrange run the element's own overrides when called.
 namespace System.Windows
 {
     using System.Collections.Generic;
@@ -463,6 +464,8 @@ namespace System.Windows
 namespace System.Windows.Controls
 {
     using System.Collections.Generic;
+    using System.Linq;
+    using System.Reflection;
     using System.Windows.Input;
     using Microsoft.Xbox.Controls;
 
@@ -476,6 +479,8 @@ namespace System.Windows.Controls
         /// </summary>
         public static readonly DependencyProperty TemplateProperty =
             DependencyProperty.Register("Template", typeof(ControlTemplate), typeof(Control), new PropertyMetadata(null));
+
+        private static readonly Dictionary<Assembly, Dictionary<Type, Style>> Themes = new Dictionary<Assembly, Dictionary<Type, Style>>();
 
         private ControlTemplate appliedTemplate;
 
@@ -497,8 +502,8 @@ namespace System.Windows.Controls
         }
 
         /// <summary>
-        /// Gets or sets the key of the control's default style (the runtime's theme is not here, so no
-        /// default style is looked up).
+        /// Gets or sets the key of the control's default style: the type whose style in its assembly's
+        /// themes/generic.xaml gives the control the values it has none of its own for.
         /// </summary>
         protected object DefaultStyleKey { get; set; }
 
@@ -524,11 +529,17 @@ namespace System.Windows.Controls
 
         /// <summary>
         /// Applies the template when it has not been applied yet: its elements become the control's
-        /// children and OnApplyTemplate is called.
+        /// children and OnApplyTemplate is called. A control with no template of its own first takes the
+        /// values of its default style.
         /// </summary>
         /// <returns>True when a template was applied; false when there is none or it was applied already.</returns>
         public bool ApplyTemplate()
         {
+            if (this.Template == null)
+            {
+                this.ApplyDefaultStyle();
+            }
+
             ControlTemplate template = this.Template;
             if (template == null || template == this.appliedTemplate)
             {
@@ -542,7 +553,7 @@ namespace System.Windows.Controls
 
             FrameworkElement oldRoot = this.templateRoot;
             this.appliedTemplate = template;
-            this.templateRoot = template.CreateRoot();
+            this.templateRoot = template.CreateRoot(this);
             UIElement.Adopt(this, oldRoot, this.templateRoot);
             this.OnApplyTemplate();
             return true;
@@ -574,6 +585,47 @@ namespace System.Windows.Controls
         internal override void ApplyTemplateForLayout()
         {
             this.ApplyTemplate();
+        }
+
+        /// <summary>
+        /// Sets the values of the style for DefaultStyleKey in its assembly's themes/generic.xaml that the
+        /// control has no value of its own for; each assembly's theme is read once.
+        /// </summary>
+        private void ApplyDefaultStyle()
+        {
+            Type key = this.DefaultStyleKey as Type;
+            if (key == null)
+            {
+                return;
+            }
+
+            Dictionary<Type, Style> theme;
+            if (!Themes.TryGetValue(key.Assembly, out theme))
+            {
+                Resources.StreamResourceInfo info = Application.GetResourceStream(new Uri("/" + key.Assembly.GetName().Name + ";component/themes/generic.xaml", UriKind.Relative));
+                if (info == null)
+                {
+                    theme = new Dictionary<Type, Style>();
+                }
+                else
+                {
+                    using (info.Stream)
+                    {
+                        theme = Markup.ComponentReader.LoadTheme(info.Stream);
+                    }
+                }
+
+                Themes[key.Assembly] = theme;
+            }
+
+            Style style;
+            if (theme.TryGetValue(key, out style))
+            {
+                foreach (Setter setter in style.Setters.Where(s => !this.HasLocalValue(s.Property)))
+                {
+                    this.SetValue(setter.Property, setter.Value);
+                }
+            }
         }
 
         /// <summary>
@@ -704,9 +756,19 @@ namespace System.Windows.Controls
     public class ContentPresenter : FrameworkElement
     {
         /// <summary>
+        /// The Content property.
+        /// </summary>
+        public static readonly DependencyProperty ContentProperty =
+            DependencyProperty.Register("Content", typeof(object), typeof(ContentPresenter), new PropertyMetadata(null));
+
+        /// <summary>
         /// Gets or sets the content.
         /// </summary>
-        public object Content { get; set; }
+        public object Content
+        {
+            get { return this.GetValue(ContentProperty); }
+            set { this.SetValue(ContentProperty, value); }
+        }
     }
 
     /// <summary>
@@ -715,9 +777,19 @@ namespace System.Windows.Controls
     public class TextBlock : FrameworkElement
     {
         /// <summary>
+        /// The Text property.
+        /// </summary>
+        public static readonly DependencyProperty TextProperty =
+            DependencyProperty.Register("Text", typeof(string), typeof(TextBlock), new PropertyMetadata(null));
+
+        /// <summary>
         /// Gets or sets the text.
         /// </summary>
-        public string Text { get; set; }
+        public string Text
+        {
+            get { return (string)this.GetValue(TextProperty); }
+            set { this.SetValue(TextProperty, value); }
+        }
     }
 
     /// <summary>

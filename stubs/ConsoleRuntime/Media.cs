@@ -189,9 +189,19 @@ namespace System.Windows.Controls
     public class Image : FrameworkElement
     {
         /// <summary>
+        /// The Source property.
+        /// </summary>
+        public static readonly DependencyProperty SourceProperty =
+            DependencyProperty.Register("Source", typeof(ImageSource), typeof(Image), new PropertyMetadata(null));
+
+        /// <summary>
         /// Gets or sets the image.
         /// </summary>
-        public ImageSource Source { get; set; }
+        public ImageSource Source
+        {
+            get { return (ImageSource)this.GetValue(SourceProperty); }
+            set { this.SetValue(SourceProperty, value); }
+        }
 
         /// <summary>
         /// Gets or sets how the image fills its space.
