@@ -48,32 +48,16 @@ namespace Microsoft.Xbox.Samples.Video.Tests
         public void MasterPageBarButtonsNavigateUnlessThePageHandlesThem()
         {
             Messenger.Reset();
-            var buttons = new Dictionary<string, Button>();
-            TopMasterPageBar bar = null;
             MasterPage page = new MasterPage();
-            page.Template = new ControlTemplate(() =>
-            {
-                bar = new TopMasterPageBar { Name = "TopMasterPageBar" };
-                bar.Template = new ControlTemplate(() =>
-                {
-                    Grid grid = new Grid();
-                    foreach (string name in new[] { "BackButton", "HomeButton", "SearchButton", "SettingsButton" })
-                    {
-                        buttons[name] = new Button { Name = name };
-                        grid.Children.Add(buttons[name]);
-                    }
-
-                    return grid;
-                });
-                return bar;
-            });
             page.ApplyTemplate();
+            TopMasterPageBar bar = Assert.IsType<TopMasterPageBar>(page.FindName("TopMasterPageBar"));
             bar.ApplyTemplate();
+            var buttons = new[] { "BackButton", "HomeButton", "SearchButton", "SettingsButton" }.Select(name => Assert.IsType<Button>(bar.FindName(name)));
 
             List<MessageBase> sent = new List<MessageBase>();
             Messenger.Default.Register<MessageBase>(this, true, sent.Add);
             page.HomeButtonClick += (s, e) => e.Handled = true;
-            foreach (Button button in buttons.Values)
+            foreach (Button button in buttons)
             {
                 button.RaiseClick();
             }
@@ -88,9 +72,9 @@ namespace Microsoft.Xbox.Samples.Video.Tests
         {
             using (RunningApp app = new RunningApp("Sample", null, "Alice"))
             {
-                Button exit = new Button { Name = "ExitButton" };
-                AppLandingTopMasterPageBar bar = new AppLandingTopMasterPageBar { Template = new ControlTemplate(() => exit) };
+                AppLandingTopMasterPageBar bar = new AppLandingTopMasterPageBar();
                 bar.ApplyTemplate();
+                Button exit = Assert.IsType<Button>(bar.FindName("ExitButton"));
                 bar.RaiseLoaded();
                 Assert.True(app.RunUntil(() => bar.GamerTag0 == "Alice"));
                 Assert.NotNull(bar.GamerImage0);
@@ -176,22 +160,36 @@ namespace Microsoft.Xbox.Samples.Video.Tests
         }
 
         [Fact]
+        public void QuickJumpSliderDrivesItsTimelineAndZoomsInWhileScrubbed()
+        {
+            QuickJumpSlider slider = new QuickJumpSlider { Duration = TimeSpan.FromHours(3) };
+            slider.ApplyTemplate();
+            NuiTimeline timeline = Assert.IsType<NuiTimeline>(slider.FindName("PART_NuiTimeline"));
+            Assert.Equal(TimeSpan.FromHours(3), timeline.Duration);
+            Assert.Equal("ZoomedOut", VisualStateManager.GetCurrentState(slider));
+
+            List<TimeSpan> scrubbed = new List<TimeSpan>();
+            slider.Scrubbing += (s, e) => scrubbed.Add(e.Position);
+            timeline.StartScrubbing(TimeSpan.FromMinutes(10));
+            timeline.ScrubTo(TimeSpan.FromMinutes(50));
+            Assert.Equal("ZoomedIn", VisualStateManager.GetCurrentState(slider));
+            timeline.CompleteScrubbing();
+            Assert.Equal("ZoomedOut", VisualStateManager.GetCurrentState(slider));
+            Assert.Equal(new[] { TimeSpan.FromMinutes(50) }, scrubbed);
+        }
+
+        [Fact]
         public void RotatorStepsAndWrapsWithTheStickAndItsIndicatorsFollow()
         {
             ItemsControlRotator rotator = new ItemsControlRotator();
-            rotator.Template = new ControlTemplate(() =>
-            {
-                ContentControl shown = new ContentControl();
-                BindingOperations.SetBinding(shown, ContentControl.ContentProperty, new Binding("SelectedContainer") { Source = rotator });
-                return shown;
-            });
             rotator.ApplyTemplate();
+            TransitioningContentControl shown = Assert.IsType<TransitioningContentControl>(rotator.FindName("TransitionControl"));
             rotator.ItemTemplate = new DataTemplate(() => new Button());
             rotator.ItemsSource = new List<string> { "a", "b", "c" };
             Assert.True(((SelectedItemIndicator)rotator.AllStates[0]).IsSelected);
 
             rotator.Focus();
-            Control shownItem = (Control)rotator.SelectedContainer;
+            Control shownItem = Assert.IsType<Button>(shown.Content);
             Assert.True(shownItem.RaiseGamePadThumbStickMoved(GamePadSide.Left, -0.9));
             Assert.Equal("c", ((FrameworkElement)rotator.SelectedContainer).DataContext);
             ((Control)rotator.SelectedContainer).RaiseGamePadThumbStickMoved(GamePadSide.Left, 0.2);
