@@ -182,32 +182,30 @@ namespace System.Windows.Markup
             string name = element.Name.LocalName;
             int dot = name.IndexOf('.');
             Type owner = ResolveType(element.Name.Namespace + name.Substring(0, dot));
-            if (!owner.IsInstanceOfType(target))
+            PropertyInfo property = null;
+            IList collection;
+            if (owner.IsInstanceOfType(target))
+            {
+                property = target.GetType().GetProperty(name.Substring(dot + 1), BindingFlags.Public | BindingFlags.Instance);
+                if (property == null)
+                {
+                    throw new InvalidOperationException(target.GetType().Name + " has no property " + name.Substring(dot + 1) + ".");
+                }
+
+                collection = property.GetValue(target) as IList;
+            }
+            else
             {
                 // An attached collection, which the owner's Get method gives.
                 MethodInfo getter = owner.GetMethod("Get" + name.Substring(dot + 1), BindingFlags.Public | BindingFlags.Static);
-                IList attached = getter == null ? null : getter.Invoke(null, new[] { target }) as IList;
-                if (attached == null)
+                collection = getter == null ? null : getter.Invoke(null, new[] { target }) as IList;
+                if (collection == null)
                 {
                     throw new InvalidOperationException("A " + target.GetType().Name + " has no " + name + ".");
                 }
-
-                foreach (XElement child in element.Elements())
-                {
-                    attached.Add(Create(child, templatedParent));
-                }
-
-                return;
-            }
-
-            PropertyInfo property = target.GetType().GetProperty(name.Substring(dot + 1), BindingFlags.Public | BindingFlags.Instance);
-            if (property == null)
-            {
-                throw new InvalidOperationException(target.GetType().Name + " has no property " + name.Substring(dot + 1) + ".");
             }
 
             object[] values = element.Elements().Select(child => Create(child, templatedParent)).ToArray();
-            IList collection = property.GetValue(target) as IList;
             if (collection != null)
             {
                 foreach (object value in values)
