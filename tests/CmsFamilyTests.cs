@@ -154,6 +154,9 @@ namespace Microsoft.Xbox.Samples.Video.Tests
                 var bookmarked = new System.Collections.Concurrent.ConcurrentBag<MediaContentModel>();
                 app.Get<IBookmarkDataRepository>().GetBookmarkedContentForAllUsers(bookmarked.Add);
                 Assert.True(app.RunUntil(() => bookmarked.Any(b => b.Title == "Paper Rockets")));
+                app.Get<IBookmarkDataRepository>().AddBookmark(movie);
+                app.Get<IBookmarkDataRepository>().RemoveBookmark(movie);
+                Assert.False(app.Get<IBookmarkDataRepository>().IsBookmarked(movie));
                 Assert.True(app.RunUntilShown(Pages.VodLandingPage));
             }
         }

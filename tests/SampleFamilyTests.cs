@@ -114,6 +114,8 @@ namespace Microsoft.Xbox.Samples.Video.Tests
                 List<MediaContentModel> listed = new List<MediaContentModel>();
                 bookmarks.GetBookmarkedContentForAllUsers(listed.Add);
                 Assert.Equal(2, listed.Count);
+                bookmarks.AddBookmark(movie);
+                bookmarks.AddBookmark(SampleSettings.CastAndCrewmember());
                 bookmarks.RemoveBookmark(movie);
                 bookmarks.RemoveBookmark(SampleSettings.CastAndCrewmember());
                 Assert.False(bookmarks.IsBookmarked(movie));

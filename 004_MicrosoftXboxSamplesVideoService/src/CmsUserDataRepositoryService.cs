@@ -249,10 +249,8 @@ namespace Microsoft.Xbox.Samples.Video.Services.Cms
         public void RemoveBookmark(MediaContentModel contentModel)
         {
             var list = this.GetMediaContentBookmarks(contentModel, this.ApplicationOwnerUserModel);
-            var bookmarkToRemove = list.Where(b => b.ContentId == contentModel.Id).SingleOrDefault();
-            if (bookmarkToRemove != null)
+            if (list.RemoveAll(b => b.ContentId == contentModel.Id) > 0)
             {
-                list.Remove(bookmarkToRemove);
                 this.PersistUserDataToService(this.ApplicationOwnerUserModel.GamerTag);
             }
         }
@@ -270,10 +268,8 @@ namespace Microsoft.Xbox.Samples.Video.Services.Cms
         public void RemoveBookmark(CastAndCrewmemberModel castAndCrewmemberModel)
         {
             var list = this.ApplicationOwnerUserModel.CastAndCrewmemberBookmarks;
-            var bookmarkToRemove = list.Where(b => b.ContentId == castAndCrewmemberModel.Id).SingleOrDefault();
-            if (bookmarkToRemove != null)
+            if (list.RemoveAll(b => b.ContentId == castAndCrewmemberModel.Id) > 0)
             {
-                list.Remove(bookmarkToRemove);
                 this.PersistUserDataToService(this.ApplicationOwnerUserModel.GamerTag);
             }
         }

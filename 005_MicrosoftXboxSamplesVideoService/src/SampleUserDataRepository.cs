@@ -147,13 +147,8 @@ namespace Microsoft.Xbox.Samples.Video.Services.Sample
             foreach (var user in users)
             {
                 var returnBookmarks = GetMediaContentBookmarks(contentModel, user.Value);
-                // SingleOrDefault throws if a user holds two bookmarks with the same id, which
-                // repeated AddBookmark calls can cause.
-                var returnBookmark = returnBookmarks.Where(b => b.ContentId == contentModel.Id).SingleOrDefault();
-                if (returnBookmark != null)
-                {
-                    returnBookmarks.Remove(returnBookmark);
-                }
+                // Removes every bookmark with the id, as repeated AddBookmark calls can store two.
+                returnBookmarks.RemoveAll(b => b.ContentId == contentModel.Id);
             }
         }
 
@@ -179,12 +174,8 @@ namespace Microsoft.Xbox.Samples.Video.Services.Sample
             foreach (var user in users)
             {
                 var returnBookmarks = user.Value.CastAndCrewmemberBookmarks;
-                // SingleOrDefault throws if the same cast member was bookmarked twice for a user.
-                var returnBookmark = returnBookmarks.Where(b => b.ContentId == castAndCrewmemberModel.Id).SingleOrDefault();
-                if (returnBookmark != null)
-                {
-                    returnBookmarks.Remove(returnBookmark);
-                }
+                // Removes every bookmark with the id, as the same cast member can be bookmarked twice.
+                returnBookmarks.RemoveAll(b => b.ContentId == castAndCrewmemberModel.Id);
             }
         }
 

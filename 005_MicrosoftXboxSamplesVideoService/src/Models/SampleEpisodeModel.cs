@@ -70,9 +70,8 @@ namespace Microsoft.Xbox.Samples.Video.Services.Sample.Models
 
             set
             {
-                // The value goes to the base class and is never read back here, so callers must
-                // set ThumbnailValue instead.
-                base.Thumbnail = value;
+                // Kept as ThumbnailValue, which the getter reads.
+                this.ThumbnailValue = value == null ? null : value.OriginalString;
             }
         }
 
