@@ -40,6 +40,7 @@ namespace Microsoft.Xbox.Samples.Video.Tests
         public void IoCKeepsTransientSingletonAndInstanceBindingsAndInjectsProperties()
         {
             IoC.Clear();
+            Assert.Same(Messenger.Default, IoC.Get<IMessenger>());
             IoC.Register<ISerialization, XmlSerialization>();
             IoC.RegisterAsSingleton<IAuthenticatedUserRepository, AuthenticatedUserRepository>();
             Messenger messenger = new Messenger();
@@ -105,6 +106,7 @@ namespace Microsoft.Xbox.Samples.Video.Tests
                 { "/data.json", Tuple.Create(200, Encoding.UTF8.GetBytes("{ \"count\": 3 }")) },
                 { "/image.png", Tuple.Create(200, image) },
                 { "/put", Tuple.Create(200, Encoding.UTF8.GetBytes("stored")) },
+                { "/refused", Tuple.Create(403, Encoding.UTF8.GetBytes("denied")) },
             };
             AuthenticatedUserRepository users = new AuthenticatedUserRepository();
             users.AddAuthenticatedUser("Gamer", new AuthenticatedUser { GamerTag = "Gamer", AppToken = "XBL2.0 x=abc" });
@@ -136,6 +138,10 @@ namespace Microsoft.Xbox.Samples.Video.Tests
                 Assert.True(TestRuntime.RunUntil(() => answer != null));
                 Assert.Equal("True stored", answer);
                 Assert.Equal("record", server.Body);
+                answer = null;
+                maker.PutContentToUrl("record", new Uri(server.Root + "refused"), "token", (ok, text) => answer = ok + " " + text);
+                Assert.True(TestRuntime.RunUntil(() => answer != null));
+                Assert.Equal("False denied", answer);
 
                 Exception failure = null;
                 maker.FetchUrlAndDeserializeTo<ErrorData>(new Uri(server.Root + "missing.xml"), "t", (text, result) => { }, e => failure = e, true);
@@ -206,8 +212,8 @@ namespace Microsoft.Xbox.Samples.Video.Tests
 
             string file = Guid.NewGuid().ToString("N") + ".dat";
             string loaded = null;
-            StorageHelper.LoadDataAsync(file, PlayerIndex.Two, text => loaded = text);
-            Assert.Null(loaded);
+            StorageHelper.LoadDataAsync(file, PlayerIndex.Two, text => loaded = text, "none");
+            Assert.Equal("none", loaded);
             StorageHelper.SaveDataAsync("later", file, PlayerIndex.Two);
             Assert.True(TestRuntime.RunUntil(() =>
             {

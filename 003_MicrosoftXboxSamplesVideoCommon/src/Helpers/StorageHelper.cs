@@ -57,10 +57,11 @@ namespace Microsoft.Xbox.Samples.Video.Common.Helpers
             try
             {
                 // Any exception from opening, from the action or from disposing is swallowed, so
-                // callers see no failure and the container is not disposed if the action throws.
-                StorageContainer container = storage.EndOpenContainer(asyncResult);
-                toPerformAction.Invoke(container);
-                container.Dispose();
+                // callers see no failure; the container is disposed even if the action throws.
+                using (StorageContainer container = storage.EndOpenContainer(asyncResult))
+                {
+                    toPerformAction.Invoke(container);
+                }
             }
             catch (Exception)
             {
@@ -154,12 +155,12 @@ namespace Microsoft.Xbox.Samples.Video.Common.Helpers
                     {
                         ret = readFile.ReadToEnd();
                     }
-
-                    // The callback runs only when the file exists and reads without error;
-                    // otherwise it never runs and the default value is never delivered.
-                    onCompleted(ret);
                 }
             }, false);
+
+            // The load has finished here, so the callback gets the file's text, or the default
+            // value when the file is missing or reading fails.
+            onCompleted(ret);
         }
     }
 }

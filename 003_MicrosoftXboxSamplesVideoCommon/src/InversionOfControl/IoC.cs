@@ -65,13 +65,14 @@ namespace Microsoft.Xbox.Samples.Video.Common.InversionOfControl
         /// <returns>The instantiated type.</returns>
         public static T Get<T>() where T : class
         {
-            // Ninject's Get throws for unresolvable types rather than returning null.
-            T result = container.Get<T>();
+            // Ninject's Get throws for unresolvable types rather than returning null, so an unbound
+            // messenger is not asked of the kernel.
+            T result = typeof(T) == typeof(IMessenger) && !IsRegistered(typeof(T)) ? null : container.Get<T>();
 
             // We can get our MVVM lightweight messaging service.
             if (result == null && typeof(T) == typeof(IMessenger))
             {
-                // This fallback for IMessenger only applies if the kernel returned null.
+                // This fallback for IMessenger applies when no messenger is bound.
                 return (T)(object)Messenger.Default;
             }
 

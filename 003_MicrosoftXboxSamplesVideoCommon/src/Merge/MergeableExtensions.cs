@@ -42,6 +42,7 @@ namespace Microsoft.Xbox.Samples.Video.Common.Merge
             bool removeUnupdatedOldInstances = true)
         {
             var processedOldInstances = new List<object>();
+            int insertIndex = 0;
 
             foreach (object newInstance in newCollection)
             {
@@ -81,9 +82,8 @@ namespace Microsoft.Xbox.Samples.Video.Common.Merge
                 {
                     if (insertNewInstancesFirst)
                     {
-                        // Inserting at 0 reverses order: new items A then B end up as B, A at the
-                        // front.
-                        oldCollection.Insert(0, newInstance);
+                        // New items go to the front in the order they arrive.
+                        oldCollection.Insert(insertIndex++, newInstance);
                     }
                     else
                     {

@@ -347,6 +347,15 @@ namespace Microsoft.Xbox.Samples.Video.Common.Network
                                     }
                                 }
                             }
+                            catch (WebException e) when (e.Response != null)
+                            {
+                                // An error status throws in EndGetResponse; the server's answer
+                                // still reaches the callback, as a failure.
+                                using (var reader = new StreamReader(e.Response.GetResponseStream()))
+                                {
+                                    actionToInvokeWhenResultIsAvailable.Invoke(false, reader.ReadToEnd());
+                                }
+                            }
                             catch (Exception)
                             {
                             }
