@@ -167,6 +167,8 @@ namespace Microsoft.Xbox.Samples.Video.Tests
             NuiTimeline timeline = Assert.IsType<NuiTimeline>(slider.FindName("PART_NuiTimeline"));
             Assert.Equal(TimeSpan.FromHours(3), timeline.Duration);
             Assert.Equal("ZoomedOut", VisualStateManager.GetCurrentState(slider));
+            slider.SegmentMarkers.Add(new NuiTimelineMarker { Time = TimeSpan.FromMinutes(30) });
+            Assert.Empty(new QuickJumpSlider().SegmentMarkers);
 
             List<TimeSpan> scrubbed = new List<TimeSpan>();
             slider.Scrubbing += (s, e) => scrubbed.Add(e.Position);
@@ -196,6 +198,11 @@ namespace Microsoft.Xbox.Samples.Video.Tests
             ((Control)rotator.SelectedContainer).RaiseGamePadThumbStickMoved(GamePadSide.Left, 0.9);
             Assert.Equal(0, rotator.SelectedIndex);
             Assert.Equal(new[] { true, false, false }, rotator.AllStates.Cast<SelectedItemIndicator>().Select(i => i.IsSelected));
+
+            // A longer list set while the rotator has the focus keeps the shown item and can be stepped through.
+            rotator.ItemsSource = new List<string> { "a", "b", "c", "d" };
+            ((Control)rotator.SelectedContainer).RaiseGamePadThumbStickMoved(GamePadSide.Left, -0.9);
+            Assert.Equal("d", ((FrameworkElement)rotator.SelectedContainer).DataContext);
         }
 
         [Fact]
@@ -248,8 +255,11 @@ namespace Microsoft.Xbox.Samples.Video.Tests
 
             topLeft.Visibility = Visibility.Collapsed;
             new GiveFocusToChild().Attach(root);
+            samples.Focus();
             ((Button)samples.FindName("Button1_1")).Focus();
             Assert.True(TestRuntime.RunUntil(() => FocusManager.GetFocusedElement() == samples.FindName("Button0_1")));
+            bottomRight.Focus();
+            Assert.False(TestRuntime.RunUntil(() => FocusManager.GetFocusedElement() != bottomRight, 1));
 
             SampleVM viewModel = new SampleVM();
             Assert.True(TestRuntime.RunUntil(() => viewModel.TestObjects != null));

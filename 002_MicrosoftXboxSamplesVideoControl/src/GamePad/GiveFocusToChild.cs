@@ -15,7 +15,10 @@ namespace Microsoft.Xbox.Samples.Video.Controls.GamePad
     /// </summary>
     public class GiveFocusToChild : Behavior<Panel>
     {
-        #region Methods (3)
+        // True while the focus is on an element inside the panel.
+        private bool _containsFocus;
+
+        #region Methods (4)
 
         // Protected Methods (2)
 
@@ -25,6 +28,7 @@ namespace Microsoft.Xbox.Samples.Video.Controls.GamePad
             // HACK: For whatever reason, neither IsVisibleChanged nor
             //       IsEnabledChanged work on AssociatedObject.
             AssociatedObject.GotFocus += AssociatedObjectGotFocus;
+            AssociatedObject.LostFocus += AssociatedObjectLostFocus;
         }
 
         protected override void OnDetaching()
@@ -32,19 +36,21 @@ namespace Microsoft.Xbox.Samples.Video.Controls.GamePad
             base.OnDetaching();
             // Unsubscribing here stops the panel from calling into a detached behaviour.
             AssociatedObject.GotFocus -= AssociatedObjectGotFocus;
+            AssociatedObject.LostFocus -= AssociatedObjectLostFocus;
         }
 
-        // Private Methods (1)
+        // Private Methods (2)
 
         private void AssociatedObjectGotFocus(object sender, RoutedEventArgs e)
         {
             // Children are searched in collection order. Non-Control children, collapsed children
             // and fully transparent children are skipped. If none qualifies, focus stays on the
-            // panel.
+            // panel. Only focus that comes into the panel from outside is passed on; a move
+            // between elements inside the panel keeps its target.
             var toFocusOnChild = AssociatedObject.Children.FirstOrDefault(child => child is Control
                                                                                 && child.Visibility == Visibility.Visible
                                                                                 && child.Opacity > 0) as Control;
-            if (toFocusOnChild != null)
+            if (toFocusOnChild != null && !_containsFocus)
             {
                 // BUG: Setting focus immediately on animating opacity masks the effects of the
                 //      delay.
@@ -54,6 +60,14 @@ namespace Microsoft.Xbox.Samples.Video.Controls.GamePad
                     toFocusOnChild.Focus();
                 });
             }
+
+            _containsFocus = true;
+        }
+
+        private void AssociatedObjectLostFocus(object sender, RoutedEventArgs e)
+        {
+            // Focus that moved on to another element inside the panel has not left it.
+            _containsFocus = AssociatedObject.ContainsFocus();
         }
 
         #endregion Methods

@@ -436,7 +436,7 @@ namespace Microsoft.Xbox.Samples.Video.Controls.GamePad
         [System.ComponentModel.Category("VUI - Voice User Interface")]
         public string VuiValue
         {
-            get { return ((string)GetValue(VuiValueProperty)); }
+            get { return GetValue(VuiValueProperty) as string; }
             set { SetValue(VuiValueProperty, value); }
         }
 
@@ -542,9 +542,8 @@ namespace Microsoft.Xbox.Samples.Video.Controls.GamePad
                 if (button != null)
                 {
                     VuiManager.SetIsDisambiguationEnabled(button, true);
-                    // The direct cast throws if the bound value is not a string. A null value
-                    // passes through.
-                    VuiManager.SetVuiValue(button, (string)args.EventArgs.NewValue);
+                    // A value that is not a string becomes null through the as cast.
+                    VuiManager.SetVuiValue(button, args.EventArgs.NewValue as string);
                 }
             }
         }
@@ -860,9 +859,7 @@ namespace Microsoft.Xbox.Samples.Video.Controls.GamePad
 
             Button uiElement = xboxBehavior.AssociatedObject as Button;
             bool hasFocusRetention = (bool)e.NewValue;
-            // Only true is pushed. Setting the value back to false leaves the earlier setting in
-            // place.
-            if (hasFocusRetention && uiElement != null)
+            if (uiElement != null)
             {
                 KinectButtonHelper.SetIsSmallButton(uiElement, hasFocusRetention);
             }

@@ -358,9 +358,8 @@ namespace Microsoft.Xbox.Samples.Video.Controls.MasterPage
             {
                 ISignedInGamer gamer = null;
 
-                // The guard uses the provider's count, not gamers.Count. Slots past
-                // MaxProfileCount are always given null, which clears them.
-                if (this.SignedInGamersProvider.SignedInGamers.Count > i)
+                // Slots past the end of the reordered list are given null, which clears them.
+                if (gamers.Count > i)
                 {
                     gamer = gamers[i];
                 }
@@ -423,8 +422,8 @@ namespace Microsoft.Xbox.Samples.Video.Controls.MasterPage
                          if (gamer != null && gamer.IsSignedInToLive)
                          {
                              gamerName = gamer.Gamertag;
-                             // A signed-in gamer with no picture gets no update at all, so the
-                             // slot keeps whatever tag and image it showed before.
+                             // A signed-in gamer with no picture gets their tag and no image
+                             // below.
                              if (gamer.GamerPicture != null)
                              {
                                  var gamerpic = gamer.GamerPicture;
@@ -444,7 +443,8 @@ namespace Microsoft.Xbox.Samples.Video.Controls.MasterPage
                                      });
                              }
                          }
-                         else
+
+                         if (gamer == null || !gamer.IsSignedInToLive || gamer.GamerPicture == null)
                          {
                              this.Dispatcher.BeginInvoke(() =>
                              {

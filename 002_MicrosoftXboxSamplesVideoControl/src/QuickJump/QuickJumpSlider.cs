@@ -71,14 +71,14 @@ namespace Microsoft.Xbox.Samples.Video.Controls.QuickJump
                                         new PropertyMetadata(false, OnIsScrubbingChanged));
 
         /// <summary>
-        /// This default collection is one instance held in metadata and shared by every slider that
-        /// never sets its own. Adding markers to it on one slider shows them on all of them.
+        /// Each slider is given its own collection in its constructor, so markers added on one
+        /// slider show only on that slider.
         /// </summary>
         public static readonly DependencyProperty SegmentMarkersProperty =
             DependencyProperty.Register("SegmentMarkers",
                                         typeof(ObservableCollection<NuiTimelineMarker>),
                                         typeof(QuickJumpSlider),
-                                        new PropertyMetadata(new ObservableCollection<NuiTimelineMarker>(),
+                                        new PropertyMetadata(null,
                                                              OnSegmentMarkersPropertyChanged));
 
         /// <summary>
@@ -314,6 +314,7 @@ namespace Microsoft.Xbox.Samples.Video.Controls.QuickJump
             // Loaded forces ApplyTemplate so the timeline and marker parts exist even if the
             // template has not been applied yet.
             DefaultStyleKey = typeof(QuickJumpSlider);
+            SegmentMarkers = new ObservableCollection<NuiTimelineMarker>();
             Loaded += QuickJumpSlider_Loaded;
         }
 

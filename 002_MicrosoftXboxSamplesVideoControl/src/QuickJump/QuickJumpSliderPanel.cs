@@ -20,7 +20,7 @@ namespace Microsoft.Xbox.Samples.Video.Controls.QuickJump
             DependencyProperty.Register("Duration",
                                         typeof(TimeSpan),
                                         typeof(QuickJumpSliderPanel),
-                                        new PropertyMetadata(TimeSpan.Zero));
+                                        new PropertyMetadata(TimeSpan.Zero, (o, e) => ((QuickJumpSliderPanel)o).InvalidateArrange()));
 
         public static readonly DependencyProperty MarkerStyleProperty =
             DependencyProperty.Register("MarkerStyle",

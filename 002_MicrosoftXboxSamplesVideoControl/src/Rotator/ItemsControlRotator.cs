@@ -254,16 +254,21 @@ namespace Microsoft.Xbox.Samples.Video.Controls.Rotator
 
         private void InitializeAnimation()
         {
-            // Setup is skipped while focused or listening and while the VUI bar is absent. A
-            // template or source set then leaves AllStates and the index unchanged until a later
-            // change of either.
-            if (this.ItemsSource == null || this.ItemTemplate == null || HasFocus || VuiBar.Current == null || VuiBar.Current.IsActiveListening)
+            if (this.ItemsSource == null || this.ItemTemplate == null)
             {
                 return;
             }
 
             // One indicator per item, in item order, so AllStates[i] matches ItemsSource[i].
             this.AllStates = this.ItemsSource.Cast<object>().Select(item => new SelectedItemIndicator()).ToList();
+
+            // The rest of setup is skipped while focused or listening and while the VUI bar is
+            // absent. A template or source set then leaves the index and the shown item unchanged
+            // until a later change of either.
+            if (HasFocus || VuiBar.Current == null || VuiBar.Current.IsActiveListening)
+            {
+                return;
+            }
 
             // set to the first index to start
             this.SelectedIndex = 0;
