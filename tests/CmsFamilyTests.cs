@@ -1,11 +1,15 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Text;
 using Microsoft.Xbox.Samples.Video.Common.Authentication;
+using Microsoft.Xbox.Samples.Video.Common.Network;
+using Microsoft.Xbox.Samples.Video.Common.Serialization;
 using Microsoft.Xbox.Samples.Video.Models;
 using Microsoft.Xbox.Samples.Video.Services;
 using Microsoft.Xbox.Samples.Video.Services.Cms;
 using Microsoft.Xbox.Samples.Video.Services.Cms.Helpers;
+using Microsoft.Xbox.Samples.Video.Services.Cms.Models.Program;
 using Microsoft.Xbox.Samples.Video.Services.Messages;
 using Xunit;
 
@@ -23,6 +27,29 @@ namespace Microsoft.Xbox.Samples.Video.Tests
             return app;
         }
 
+        /// <summary>
+        /// Runs the given steps with the CMS addresses on a loopback server that answers the address
+        /// given with the feed given.
+        /// </summary>
+        private static void WithFeed(Func<Uri> address, string feed, Action run)
+        {
+            Uri server = CmsSettings.ServerAddress;
+            var answers = new Dictionary<string, Tuple<int, byte[]>>();
+            using (LoopbackServer loopback = new LoopbackServer(answers))
+            {
+                try
+                {
+                    CmsSettings.ServerAddress = new Uri(loopback.Root);
+                    answers.Add(address().AbsolutePath, Tuple.Create(200, Encoding.UTF8.GetBytes(feed)));
+                    run();
+                }
+                finally
+                {
+                    CmsSettings.ServerAddress = server;
+                }
+            }
+        }
+
         [Fact]
         public void FeaturedVideosLeadWithAnEpisodeASeriesAndAMovie()
         {
@@ -36,6 +63,19 @@ namespace Microsoft.Xbox.Samples.Video.Tests
                 List<MediaContentModel> rotator = app.Answer<List<MediaContentModel>>(videos.GetFeaturedRotatorVideos);
                 Assert.All(rotator, item => Assert.IsAssignableFrom<EpisodeModel>(item));
                 Assert.Equal(featured[0].Title, rotator[0].Title);
+
+                // A feed with only an episode leads with it; an empty one still serves every caller.
+                var fresh = new CmsVideosDataProvider { NetworkWebRequestMaker = app.Get<INetworkWebRequestMaker>() };
+                WithFeed(() => CmsReferenceUriHelper.FeaturedContentUri, "<rss><channel><episode xmlns=\"http://xboxservices.evsazo.com/\"><asset_id>7</asset_id><title xmlns=\"\">Pilot</title></episode></channel></rss>", () =>
+                    Assert.Equal("Pilot", Assert.Single(app.Answer<List<MediaContentModel>>(fresh.GetFeaturedVideos)).Title));
+                var empty = new CmsVideosDataProvider { NetworkWebRequestMaker = app.Get<INetworkWebRequestMaker>() };
+                bool served = false;
+                WithFeed(() => CmsReferenceUriHelper.FeaturedContentUri, "<rss/>", () =>
+                {
+                    empty.GetFeaturedVideos(list => empty.GetFeaturedVideos(again => { }));
+                    empty.GetFeaturedRotatorVideos(list => served = true);
+                    Assert.True(app.RunUntil(() => served));
+                });
             }
         }
 
@@ -68,6 +108,8 @@ namespace Microsoft.Xbox.Samples.Video.Tests
                 Assert.Equal("Harbor Lights", byId.Title);
                 Exception missing = app.Answer<Exception>(failed => app.Get<IProgramDataProvider>().GetDeepLinkedProgram(999, m => { }, failed));
                 Assert.NotNull(missing);
+                WithFeed(() => CmsReferenceUriHelper.GetContentByIdUri(7), "<rss/>", () =>
+                    Assert.Null(app.Answer<MediaContentModel>(done => app.Get<IProgramDataProvider>().GetDeepLinkedProgram(7, done, e => { }))));
                 Assert.Contains("Harbor Lights", app.Answer<string>(done => app.Get<IInvoiceProvider>().GetInvoice(movie, done)));
 
                 var cast = app.Get<ICastAndCrewmemberDataProvider>();
@@ -95,6 +137,10 @@ namespace Microsoft.Xbox.Samples.Video.Tests
                 Assert.Equal("Thaw", allowed.Title);
                 Assert.Equal("Northwind Station", allowed.SeriesName);
                 Assert.Equal(4, app.Answer<List<EpisodeModel>>(done => episodes.GetEpisodes(allowed, done)).Count);
+
+                // An episode with no content and no rating has no language, duration, video or rating.
+                EpisodeModel bare = new XmlSerialization().Deserialize<CmsEpisodeModel>("<episode xmlns=\"http://xboxservices.evsazo.com/\"><asset_id>9</asset_id></episode>");
+                Assert.Equal(new object[] { string.Empty, TimeSpan.Zero, null, null }, new object[] { bare.Language, bare.Duration, bare.Video, bare.ParentalRating });
             }
         }
 

@@ -25,7 +25,7 @@ namespace Microsoft.Xbox.Samples.Video.Services.Cms
                 {
                     // Content lists episodes first, then movies, then series, so an episode wins
                     // if the response holds more than one kind.
-                    MediaContentModel media = result.Programs.Content.FirstOrDefault();
+                    MediaContentModel media = result.Programs != null ? result.Programs.Content.FirstOrDefault() : null;
                     callback(media);
                 }, actionOnException, false);
         }

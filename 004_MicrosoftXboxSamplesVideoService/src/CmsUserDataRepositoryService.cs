@@ -326,7 +326,7 @@ namespace Microsoft.Xbox.Samples.Video.Services.Cms
 
             this.NetworkWebRequestMaker.FetchUrlAndDeserializeTo<CmsProgramsRootModel>(uri, (resultString, result) =>
             {
-                actionToInvokeWhenResultIsAvailable(result.Programs.Content.FirstOrDefault());
+                actionToInvokeWhenResultIsAvailable(result.Programs != null ? result.Programs.Content.FirstOrDefault() : null);
 
                 // make a last array recursive call to get the next item till we hit the last item.
                 this.GetProgramBookmarks(++bookmarkIndex, bookmarks, actionToInvokeWhenResultIsAvailable);

@@ -73,11 +73,10 @@ namespace Microsoft.Xbox.Samples.Video.Services.Cms
                 this.featuredVideos = new List<MediaContentModel>();
                 if (result.Programs != null && result.Programs.Content != null)
                 {
-                    // The guard checks only Programs and Content; First throws if Episodes, Series
-                    // or Movies is empty, so each list must hold at least one item.
-                    var popularEpisode = result.Programs.Episodes.First();
-                    var popularShow = result.Programs.Series.First();
-                    var popularMovie = result.Programs.Movies.First();
+                    // A kind with no items gives no pick; the picks that exist still lead.
+                    var popularEpisode = result.Programs.Episodes.FirstOrDefault();
+                    var popularShow = result.Programs.Series.FirstOrDefault();
+                    var popularMovie = result.Programs.Movies.FirstOrDefault();
 
                     // Removing the three picks before reading Content keeps them from appearing
                     // twice, assuming Content reflects these lists.
@@ -88,6 +87,7 @@ namespace Microsoft.Xbox.Samples.Video.Services.Cms
                     featuredVideos.Add(popularEpisode);
                     featuredVideos.Add(popularShow);
                     featuredVideos.Add(popularMovie);
+                    featuredVideos.RemoveAll(item => item == null);
 
                     // The sort is stable, so items sharing a ReleaseYear keep their order from
                     // Content.
@@ -98,8 +98,8 @@ namespace Microsoft.Xbox.Samples.Video.Services.Cms
                 // episodes yields a shorter list, none yields an empty one.
                 featuredRotatorVideos = featuredVideos.OfType<EpisodeModel>().Take(5).Cast<MediaContentModel>().ToList();
 
-                // Callbacks are never cleared, so a later fetch invokes every earlier caller
-                // again.
+                // Each caller is served once; one that asks again from its callback waits for the
+                // next fetch.
                 this.InvokeCallbacks();
                 this.retrievingFeaturedContent = false;
             });
@@ -107,13 +107,15 @@ namespace Microsoft.Xbox.Samples.Video.Services.Cms
 
         private void InvokeCallbacks()
         {
-            foreach (var callback in this.featuredVideosCallback)
+            foreach (var callback in this.featuredVideosCallback.ToList())
             {
+                this.featuredVideosCallback.Remove(callback);
                 callback(this.featuredVideos);
             }
 
-            foreach (var callback in this.featuredRotatorVideosCallbacks)
+            foreach (var callback in this.featuredRotatorVideosCallbacks.ToList())
             {
+                this.featuredRotatorVideosCallbacks.Remove(callback);
                 callback(this.featuredRotatorVideos);
             }
         }

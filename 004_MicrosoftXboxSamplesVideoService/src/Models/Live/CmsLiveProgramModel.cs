@@ -100,11 +100,11 @@ namespace Microsoft.Xbox.Samples.Video.Services.Cms.Models.Live
         [XmlIgnore]
         public override string ParentalRatingSystem
         {
-            // Both rating properties read through ParentalRatingModel and throw if the "Rating"
+            // Both rating properties read through ParentalRatingModel and give null if the "Rating"
             // element was absent.
             get 
             { 
-                return this.ParentalRatingModel.RatingSystem; 
+                return this.ParentalRatingModel != null ? this.ParentalRatingModel.RatingSystem : null; 
             }
 
             set { throw new NotSupportedException(); }
@@ -115,7 +115,7 @@ namespace Microsoft.Xbox.Samples.Video.Services.Cms.Models.Live
         {
             get 
             { 
-                return this.ParentalRatingModel.Rating; 
+                return this.ParentalRatingModel != null ? this.ParentalRatingModel.Rating : null; 
             }
 
             set { throw new NotSupportedException(); }

@@ -102,11 +102,11 @@ namespace Microsoft.Xbox.Samples.Video.Services.Cms.Models.Program
         {
             get
             {
-                // Language, Duration and Video all come from the first content item, so an episode
-                // with an empty content list throws here.
+                // Language, Duration and Video all come from the first content item; an episode
+                // with an empty content list gives the values assigned to it.
                 var firstContent = this.ContentItems.FirstOrDefault();
 
-                string descriptiveLanguage = CmsLanguageHelper.GetDescriptiveLanguageTextFromCode(firstContent.Language);
+                string descriptiveLanguage = firstContent != null ? CmsLanguageHelper.GetDescriptiveLanguageTextFromCode(firstContent.Language) : this.languageValue;
 
                 return descriptiveLanguage;
             }
@@ -142,9 +142,9 @@ namespace Microsoft.Xbox.Samples.Video.Services.Cms.Models.Program
 
             set 
             {
-                // Writes only the year, for example "2010", which TryParse does not read back as a
-                // date, so the getter then falls back to the current year.
-                this.PublicationDate = value.ToString(CultureInfo.InvariantCulture);
+                // Writes the first day of the year, for example "2010-01-01", so the getter reads the
+                // same year back.
+                this.PublicationDate = value.ToString(CultureInfo.InvariantCulture) + "-01-01";
             }        
         }
 
@@ -256,13 +256,13 @@ namespace Microsoft.Xbox.Samples.Video.Services.Cms.Models.Program
             {
                 CmsVideoModel firstContent = this.ContentItems.FirstOrDefault();
 
-                return firstContent.Duration;
+                return firstContent != null ? firstContent.Duration : base.Duration;
             }
 
             set
             {
-                // Assigned values go to the base class but the getter ignores them and always
-                // reads the first content item.
+                // Assigned values go to the base class; the getter reads them only when there is
+                // no content item.
                 base.Duration = value;
             }
         }
@@ -274,15 +274,15 @@ namespace Microsoft.Xbox.Samples.Video.Services.Cms.Models.Program
             {
                 var firstContent = this.ContentItems.FirstOrDefault();
 
-                var videoUri = CmsVideoUriHelper.GetVideoUri(firstContent.Url);
+                var videoUri = firstContent != null ? CmsVideoUriHelper.GetVideoUri(firstContent.Url) : this.video;
 
                 return videoUri;
             }
 
             set
             {
-                // The assigned URI is stored but never returned; the getter always derives from
-                // the first content item.
+                // The assigned URI is returned only when there is no content item; otherwise the
+                // getter derives from the first one.
                 this.video = value;
             }
         }
@@ -312,9 +312,8 @@ namespace Microsoft.Xbox.Samples.Video.Services.Cms.Models.Program
         {
             get 
             {
-                // Throws when the feed has no rating element, because ParentalRatingModel stays
-                // null.
-                return this.ParentalRatingModel.RatingSystem;
+                // Null when the feed has no rating element, because ParentalRatingModel stays null.
+                return this.ParentalRatingModel != null ? this.ParentalRatingModel.RatingSystem : null;
             }
 
             // Setter deliberately does nothing; the value always comes from the rating element.
@@ -327,7 +326,7 @@ namespace Microsoft.Xbox.Samples.Video.Services.Cms.Models.Program
         {
             get
             {
-                return this.ParentalRatingModel.Rating;
+                return this.ParentalRatingModel != null ? this.ParentalRatingModel.Rating : null;
             }
 
             set

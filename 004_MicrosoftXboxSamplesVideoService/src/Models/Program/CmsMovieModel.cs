@@ -41,10 +41,10 @@ namespace Microsoft.Xbox.Samples.Video.Services.Cms.Models.Program
         {
             get
             {
-                // FirstOrDefault returns null when the feed has no content element, so this getter
-                // throws in that case; the first content item is taken as the language source.
-                string code = ContentItems.FirstOrDefault().Language;
-                return CmsLanguageHelper.GetDescriptiveLanguageTextFromCode(code);
+                // FirstOrDefault returns null when the feed has no content element, and the assigned
+                // language is given then; the first content item is taken as the language source.
+                CmsVideoModel content = ContentItems.FirstOrDefault();
+                return content != null ? CmsLanguageHelper.GetDescriptiveLanguageTextFromCode(content.Language) : this.language;
             }
             set
             {
@@ -187,9 +187,10 @@ namespace Microsoft.Xbox.Samples.Video.Services.Cms.Models.Program
         {
             get
             {
-                // Duration and Video come from the first content item and throw when ContentItems
-                // is empty.
-                return this.ContentItems.FirstOrDefault().Duration;
+                // Duration and Video come from the first content item; with ContentItems empty,
+                // Duration is zero and Video is the assigned one.
+                CmsVideoModel content = this.ContentItems.FirstOrDefault();
+                return content != null ? content.Duration : TimeSpan.Zero;
             }
             set
             {
@@ -203,7 +204,8 @@ namespace Microsoft.Xbox.Samples.Video.Services.Cms.Models.Program
             get
             {
                 // Smooth Streaming paths get "/manifest" appended by the helper.
-                return CmsVideoUriHelper.GetVideoUri(this.ContentItems.FirstOrDefault().Url);
+                CmsVideoModel content = this.ContentItems.FirstOrDefault();
+                return content != null ? CmsVideoUriHelper.GetVideoUri(content.Url) : this.video;
             }
             set
             {
@@ -231,9 +233,8 @@ namespace Microsoft.Xbox.Samples.Video.Services.Cms.Models.Program
         {
             get
             {
-                // Throws when the feed has no rating element, because ParentalRatingModel stays
-                // null.
-                return ParentalRatingModel.RatingSystem;
+                // Null when the feed has no rating element, because ParentalRatingModel stays null.
+                return ParentalRatingModel != null ? ParentalRatingModel.RatingSystem : null;
             }
             set
             {
@@ -245,7 +246,7 @@ namespace Microsoft.Xbox.Samples.Video.Services.Cms.Models.Program
         {
             get
             {
-                return ParentalRatingModel.Rating;
+                return ParentalRatingModel != null ? ParentalRatingModel.Rating : null;
             }
             set
             {
