@@ -26,6 +26,7 @@ using Microsoft.Xbox.Samples.Video.Services.Presence;
 using Microsoft.Xbox.Samples.Video.Services.Sample;
 using Microsoft.Xbox.Samples.Video.Services.Sample.Models;
 using Microsoft.Xbox.Samples.Video.Services.SocialNetwork;
+using Microsoft.Xbox.Samples.Video.Services.VuiApp;
 using Microsoft.Xbox.Samples.Video.Services.XboxAuthorization;
 using Microsoft.Xbox.Samples.Video.Models;
 using Microsoft.Xna.Framework.Audio;
@@ -116,6 +117,7 @@ namespace Microsoft.Xbox.Samples.Video.Tests
 
                 int sounds = 0;
                 SoundEffect.Played += (s, e) => sounds++;
+                Messenger.Default.Send(new XboxApplicationFrameLoadedMessage());
                 app.Frame.PressButton(GamePadButton.B);
                 Assert.True(app.RunUntil(() => app.Pages.Count == 5));
                 Assert.Equal(1, sounds);
@@ -135,7 +137,11 @@ namespace Microsoft.Xbox.Samples.Video.Tests
                 Assert.True(app.RunUntilShown(Pages.VodLandingPage));
                 Messenger.Default.Send(new NavigateToMessage(TestPage.Saying(BackAction.NavigateBack, NavigationItemType.Endpoint)));
                 Assert.True(app.RunUntil(() => app.Pages.Count == 3));
+                Messenger.Default.Send(new XboxApplicationFrameLoadedMessage());
+                int backs = 0;
+                Messenger.Default.Register<NavigateBackMessage>(this, m => backs++);
                 Assert.True(VuiBar.Current.Hear("Go back"));
+                Assert.Equal(1, backs);
                 Assert.True(app.RunUntilShown(Pages.VodLandingPage));
 
                 Messenger.Default.Send(new NavigateToMessage(TestPage.Saying(BackAction.ExitApp, NavigationItemType.ModalDialog)));
@@ -152,6 +158,10 @@ namespace Microsoft.Xbox.Samples.Video.Tests
                 view.RemoveAllCustomVuiCommands();
                 Assert.False(VuiBar.Current.Hear("play"));
                 Assert.Equal(1, played);
+
+                VuiBar.Current.PrimaryCommands.Add(app.Get<GlobalVuiAppService>().SearchCommand);
+                Assert.True(VuiBar.Current.Hear("Search"));
+                Assert.True(app.RunUntilShown(Pages.SearchPage));
             }
         }
 
@@ -222,6 +232,8 @@ namespace Microsoft.Xbox.Samples.Video.Tests
                 Messenger.Default.Register<XboxLiveUserSignedOutMessage>(this, m => signedOut = m.GamerTag);
                 SignedInGamer.SignOut("Bob");
                 Assert.Equal("Bob", signedOut);
+                SignedInGamer.SignOut("Alice");
+                Assert.False(gamers.AllowUnsafeProgramming());
             }
         }
 
@@ -232,6 +244,8 @@ namespace Microsoft.Xbox.Samples.Video.Tests
             using (RunningApp app = new RunningApp())
             {
                 var users = app.Get<IAuthenticatedUserRepository>();
+                Messenger.Default.Send(new ServerConfigDownloadedMessage());
+                Assert.True(app.RunUntilShown(Pages.SignInPage));
                 SignedInGamer.SignIn("Offline", false);
                 SignedInGamer.SignIn(gamertag, true);
                 Assert.True(app.RunUntil(() => users.AuthenticatedUser != null));
@@ -311,6 +325,11 @@ namespace Microsoft.Xbox.Samples.Video.Tests
                 SampleMovieModel movie = SampleSettings.Movie();
                 SampleSeriesModel series = SampleSettings.Series();
                 Assert.Equal(ContentRatingFilterType.None, parental.CheckContentAccessibility(movie));
+                int first = 0, second = 0;
+                parental.CheckPlaybackContentAccessibility(movie, r => first++);
+                parental.CheckPlaybackContentAccessibility(movie, r => second++);
+                Assert.True(app.RunUntil(() => second == 1));
+                Assert.Equal(1, first);
                 ContentRating.MovieLevelLimit = 1;
                 try
                 {
@@ -371,6 +390,19 @@ namespace Microsoft.Xbox.Samples.Video.Tests
                 Assert.Equal("Watching Sample Movie Title", Gamer.SignedInGamers[0].Presence.Properties["PRESENCESTATUS"]);
                 Assert.False(app.Get<IUserSettingsDataRepository>().GetNotifiedPresenceSharingForGamer("Nobody"));
             }
+
+            // Two broadcasts whose confirmations overlap are each answered once.
+            using (RunningApp app = new RunningApp("Sample", null, "Viewer"))
+            {
+                var presence = app.Get<IPresenceService>();
+                app.Get<IUserSettingsDataRepository>().SetNotifiedPresenceSharingForGamer("Viewer");
+                presence.BroadcastVideoPresence(SampleSettings.Movie());
+                presence.BroadcastVideoPresence(SampleSettings.Episode());
+                AnswerNext(app, "VideoSharing", 0);
+                AnswerNext(app, "VideoSharing", 0);
+                object status = null;
+                Assert.True(app.RunUntil(() => Gamer.SignedInGamers[0].Presence.Properties.TryGetValue("PRESENCESTATUS", out status) && "Watching Sample Series Title".Equals(status)));
+            }
         }
 
         [Fact]
@@ -406,6 +438,13 @@ namespace Microsoft.Xbox.Samples.Video.Tests
                     },
                     posts.Take(4).Select(p => p.TitleUri.OriginalString));
                 Assert.StartsWith("http://www.bing.com/images/search?q=", posts[4].TitleUri.OriginalString);
+                var links = app.Get<ISocialLinkProvider>();
+                SampleMovieModel odd = SampleSettings.Movie();
+                odd.Title = "Fast & Furious #7+";
+                Assert.Equal("http://www.bing.com/movies/search/overview?q=fast+%26+furious+%237%2B", links.GetProgramUri(odd).OriginalString);
+                SampleEpisodeModel oddEpisode = SampleSettings.Episode();
+                oddEpisode.SeriesName = "Law & Order";
+                Assert.Equal("http://www.bing.com/tv/episodes?q=law+%26+order&seasonnumber=1&episodenumber=1", links.GetEpisodeUri(oddEpisode).OriginalString);
                 Assert.Equal(new[] { "I'm watching an episode of Sample Episode Title", "I'm watching Sample Movie Title", "I'm watching the series Sample Series Title" }, posts.Take(3).Select(p => p.PictureCaption));
                 Assert.Equal(64 * 64, posts[0].PreviewPixels.Length);
                 Assert.Equal("Poster", posts[0].PostedBy.Gamertag);

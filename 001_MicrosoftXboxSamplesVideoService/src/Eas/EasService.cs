@@ -91,6 +91,8 @@ namespace Microsoft.Xbox.Samples.Video.Services.Eas
 
         public void StopService()
         {
+            Messenger.Default.Unregister<EasInitializedMessage>(this, OnEasInitialized);
+            this.easTimer.Tick -= this.easTimer_Tick;
         }
 
         /// <summary>

@@ -97,7 +97,8 @@ namespace Microsoft.Xbox.Samples.Video.Services.Legend
         {
             if (RootVisual != null)
             {
-                // Each Loaded event adds one more gamepad handler.
+                // Removed first, so a repeated frame load leaves the gamepad handler attached once.
+                RootVisual.GamePadButtonDown -= this.GamePadButtonDown;
                 RootVisual.GamePadButtonDown += this.GamePadButtonDown;
             }
         }

@@ -73,7 +73,9 @@ namespace Microsoft.Xbox.Samples.Video.Services.ParentalControl
                 // The compiler will not allow an event handler to pass a lambda or anonymous function as
                 // an argument in the delegate increment or decrement operation. To work around this we
                 // create a temporary named function, add it to the event, and then continue
-                // normal if to reset the state.
+                // normal if to reset the state. It is removed first so it is on the static event
+                // once, however many checks overlap; each completion carries its own callback.
+                ContentRating.AccessConfirmationCompleted -= ContentRatingAccessConfirmationCompleted;
                 ContentRating.AccessConfirmationCompleted += ContentRatingAccessConfirmationCompleted;
 
                 // The callback goes in as the user state, and the completion handler casts it back
@@ -102,10 +104,8 @@ namespace Microsoft.Xbox.Samples.Video.Services.ParentalControl
 
         public static void ContentRatingAccessConfirmationCompleted(object sender, ContentAccessConfirmationCompletedEventArgs e)
         {
-            // Detaching first makes each subscription fire once. Because the event is static,
-            // overlapping requests share it.
-            ContentRating.AccessConfirmationCompleted -= ContentRatingAccessConfirmationCompleted;
-
+            // The handler stays attached once; overlapping requests share the static event and
+            // each completion answers the callback in its own user state.
             // The user state has to be the Action<bool> passed in by CanAccessAsync, or this cast
             // throws.
             var callback = (Action<bool>)e.UserState;

@@ -78,8 +78,9 @@ namespace Microsoft.Xbox.Samples.Video.Services.Presence
         /// <param name="callback">The callback that will get called once the user confirmed his/her video sharing.</param>
         public void ConfirmVideoSharing(ISignedInGamer gamer, VideoSharingConfirmUserState userState, Action<bool, VideoSharingConfirmUserState> callback)
         {
-            // Subscribed per request and removed when a matching completion arrives; overlapping
-            // requests each add their own handler.
+            // Removed first so the handler is on the static event once, however many requests
+            // overlap; each completion carries its own callback in its user state.
+            VideoSharing.ConfirmationCompleted -= VideoSharing_ConfirmationCompleted;
             VideoSharing.ConfirmationCompleted += VideoSharing_ConfirmationCompleted;
 
             if (Kinect.CurrentInputModality == InputModality.NaturalUserInterface)
@@ -119,8 +120,7 @@ namespace Microsoft.Xbox.Samples.Video.Services.Presence
         }
 
         /// <summary>
-        /// Completions whose state is not a VideoSharingAsyncStruct are ignored and leave the
-        /// handler attached.
+        /// Completions whose state is not a VideoSharingAsyncStruct are ignored.
         /// </summary>
         private void VideoSharing_ConfirmationCompleted(object sender, VideoSharingConfirmationCompletedEventArgs e)
         {
@@ -128,10 +128,7 @@ namespace Microsoft.Xbox.Samples.Video.Services.Presence
 
             if (userStateStruct != null)
             {
-                // The handler detaches once it has its own result, so each confirmation request is
-                // answered once.
-                VideoSharing.ConfirmationCompleted -= VideoSharing_ConfirmationCompleted;
-
+                // The handler stays attached once, so each completion answers its own request once.
                 DispatcherHelper.BeginInvokeAtEndOfUiQueue(
                     delegate 
                     {

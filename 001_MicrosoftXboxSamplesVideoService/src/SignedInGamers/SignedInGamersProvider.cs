@@ -165,9 +165,10 @@ namespace Microsoft.Xbox.Samples.Video.Services.SignedInGamers
         /// <returns>Returns true if all of the signed in users have AllowUnsafeProgramming.</returns>
         public bool AllowUnsafeProgramming()
         {
-            // All returns true when no gamer is signed in, so an empty list allows unsafe
+            // With no gamer signed in nobody has allowed it, so an empty list allows no unsafe
             // programming.
-            return this.SignedInGamers.All(gamer => gamer.AllowUnsafeProgramming);
+            List<ISignedInGamer> gamers = this.SignedInGamers;
+            return gamers.Count > 0 && gamers.All(gamer => gamer.AllowUnsafeProgramming);
         }
 
         /// <summary>

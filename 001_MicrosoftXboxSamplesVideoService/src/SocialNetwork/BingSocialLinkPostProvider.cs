@@ -23,9 +23,9 @@ namespace Microsoft.Xbox.Samples.Video.Services.SocialNetwork
         /// <returns>Uri for the program</returns>
         public Uri GetProgramUri(ProgramModel model)
         {
-            // Lower-casing follows the current culture and spaces become '+'; "The Matrix" gives
-            // "/movies/search/overview?q=the+matrix". Other characters are not escaped.
-            string name = model.Title.ToLower(CultureInfo.CurrentCulture).Replace(' ', '+');
+            // Lower-casing follows the current culture, the title is escaped and spaces become '+';
+            // "The Matrix" gives "/movies/search/overview?q=the+matrix".
+            string name = Uri.EscapeDataString(model.Title.ToLower(CultureInfo.CurrentCulture)).Replace("%20", "+");
             string fullUri = string.Format(CultureInfo.CurrentCulture, MovieUriExtension, name);
 
             return new Uri(BaseUri + fullUri);
@@ -39,7 +39,7 @@ namespace Microsoft.Xbox.Samples.Video.Services.SocialNetwork
         public Uri GetSeriesUri(SeriesModel model)
         {
             // Same slug rule as programs; a null title throws here.
-            string name = model.Title.ToLower(CultureInfo.CurrentCulture).Replace(' ', '+');
+            string name = Uri.EscapeDataString(model.Title.ToLower(CultureInfo.CurrentCulture)).Replace("%20", "+");
             string fullUri = string.Format(CultureInfo.CurrentCulture, SeriesUriFormat, name);
 
             return new Uri(BaseUri + fullUri);
@@ -54,7 +54,7 @@ namespace Microsoft.Xbox.Samples.Video.Services.SocialNetwork
         {
             // The episode search uses the series name plus season and episode numbers, e.g.
             // "lost", 2, 5 gives "&seasonnumber=2&episodenumber=5".
-            string name = model.SeriesName.ToLower(CultureInfo.CurrentCulture).Replace(' ', '+');
+            string name = Uri.EscapeDataString(model.SeriesName.ToLower(CultureInfo.CurrentCulture)).Replace("%20", "+");
             string fullUri = string.Format(
                 CultureInfo.CurrentCulture, EpisodeUriFormat, name, model.SeasonNumber, model.Number);
 
@@ -69,7 +69,7 @@ namespace Microsoft.Xbox.Samples.Video.Services.SocialNetwork
         public Uri GetCastUri(CastAndCrewmemberModel model)
         {
             // Cast names search images, e.g. "Jane Doe" becomes "/images/search?q=jane+doe".
-            string name = model.Name.ToLower(CultureInfo.CurrentCulture).Replace(' ', '+');
+            string name = Uri.EscapeDataString(model.Name.ToLower(CultureInfo.CurrentCulture)).Replace("%20", "+");
             string fullUri = string.Format(CultureInfo.CurrentCulture, CastUriFormat, name);
             return new Uri(BaseUri + fullUri);
         }
@@ -84,7 +84,7 @@ namespace Microsoft.Xbox.Samples.Video.Services.SocialNetwork
             // Live titles are upper-cased invariantly, unlike the other links, and go to a general
             // web search.
             return new Uri(
-                BaseUri + string.Format(CultureInfo.CurrentCulture, LiveUriFormat, model.Title.ToUpperInvariant().Replace(' ', '+')));
+                BaseUri + string.Format(CultureInfo.CurrentCulture, LiveUriFormat, Uri.EscapeDataString(model.Title.ToUpperInvariant()).Replace("%20", "+")));
         }
     }
 }

@@ -71,11 +71,10 @@ namespace Microsoft.Xbox.Samples.Video.Services.VuiApp
             Messenger.Default.Unregister<NavigatedMessage>(this, OnNavigatedMessage);
             Messenger.Default.Register<NavigatedMessage>(this, OnNavigatedMessage);
 
-            // Every frame load adds another Executed handler to the shared GoBack command, so a
-            // repeated load would send NavigateBackMessage more than once.
+            // The GoBack handler is removed before it is added, so a repeated load still sends
+            // NavigateBackMessage once.
             this.InitializeGoBackCommand();
-            // SearchCommand is never initialized here, so it stays null and its phrase isn't in
-            // the grammar.
+            this.InitializeSearchCommand(this.serviceGrammar);
             this.InitializeGoHomeCommand(this.serviceGrammar);
             
             // Both phrases have to be added to the grammar before it's loaded and recognition
@@ -124,10 +123,13 @@ namespace Microsoft.Xbox.Samples.Video.Services.VuiApp
         private void InitializeGoBackCommand()
         {
             VuiCommands.GoBack.Persistence = VuiPersistence.VuiBarPrimaryCommand;
-            VuiCommands.GoBack.Executed += (obj, arg) =>
-            {
-                IoC.Get<IMessenger>().Send(new NavigateBackMessage());
-            };
+            VuiCommands.GoBack.Executed -= this.OnGoBackExecuted;
+            VuiCommands.GoBack.Executed += this.OnGoBackExecuted;
+        }
+
+        private void OnGoBackExecuted(object obj, System.EventArgs arg)
+        {
+            IoC.Get<IMessenger>().Send(new NavigateBackMessage());
         }
 
         /// <summary>

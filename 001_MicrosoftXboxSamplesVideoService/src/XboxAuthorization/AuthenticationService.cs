@@ -446,10 +446,9 @@ namespace Microsoft.Xbox.Samples.Video.Services.XboxAuthorization
             {
                 this.LastRedirectedUser = this.AuthenticatedUserRepository.AuthenticatedUser;
 
-                if (success)
+                if (success && this.AuthenticatedUserRepository.AuthenticatedUser != null)
                 {
-                    // When success is true, this reads AuthenticatedUser without checking it for
-                    // null.
+                    // Without an authenticated user yet, the failure branch below runs instead.
                     if (this.AuthenticatedUserRepository.AuthenticatedUser.IsNewEula)
                     {                        
                         var errorData = new ErrorData();                        
@@ -491,6 +490,8 @@ namespace Microsoft.Xbox.Samples.Video.Services.XboxAuthorization
             Messenger.Default.Unregister<XboxLiveUserSignedInMessage>(this, this.OnGamerSignedIn);
             Messenger.Default.Unregister<UserInitializedMessage>(this, this.OnUserInitialized);
             Messenger.Default.Unregister<ApplicationStartupMessage>(this, this.OnApplicationStartupMessage);
+            Messenger.Default.Unregister<ServerConfigDownloadedMessage>(this, this.OnServerConfigDownloaded);
+            this.userSettingsDataRepository.UserSettingsAvailable -= this.UserSettingsDataRepository_UserSettingsAvailable;
         }
 
         /// <summary>

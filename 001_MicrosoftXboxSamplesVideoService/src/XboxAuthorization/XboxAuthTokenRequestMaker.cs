@@ -5,7 +5,7 @@ namespace Microsoft.Xbox.Samples.Video.Services.XboxAuthorization
 {
     /// <summary>
     /// Requests an authorization token for one player and returns it through the callback, with
-    /// null when the request cannot start.
+    /// null when the request cannot start or completes without a token.
     /// </summary>
     public class XboxAuthTokenRequestMaker : IXboxAuthTokenRequestMaker
     {
@@ -20,7 +20,7 @@ namespace Microsoft.Xbox.Samples.Video.Services.XboxAuthorization
 
             xtokenReq.Completed += (obj, args) =>
             {
-                var serviceToken = new Microsoft.Xbox.Samples.Video.Services.XboxAuthorization.XboxAuthorizationToken()
+                var serviceToken = args.Token == null ? null : new Microsoft.Xbox.Samples.Video.Services.XboxAuthorization.XboxAuthorizationToken()
                 {
                     Xuid = (long)args.Token.UserId,
                     SamlToken = args.Token.GetBytes()
@@ -31,8 +31,8 @@ namespace Microsoft.Xbox.Samples.Video.Services.XboxAuthorization
 
             try
             {
-                // Only errors thrown while starting the request reach the catch; the Completed
-                // handler reads args.Token without a null check.
+                // Only errors thrown while starting the request reach the catch; a completion
+                // without a token is answered with null by the Completed handler.
                 xtokenReq.GetTokenAsync(playerIndex, urn);
             }
             catch (System.Exception)
