@@ -3,6 +3,7 @@ namespace Microsoft.Xbox.Samples.Video.Controls.MasterPage
     using System;
     using System.Collections.Generic;
     using System.ComponentModel;
+    using System.IO;
     using System.Threading;
     using System.Windows;
     using System.Windows.Controls;
@@ -416,6 +417,7 @@ namespace Microsoft.Xbox.Samples.Video.Controls.MasterPage
                      o =>
                      {
                          BitmapImage bitmapImage = null;
+                         Stream gamerpic = null;
                          string gamerName = string.Empty;
                          // A gamer who is present but not signed in to Live is treated like an
                          // empty slot: empty tag and null image.
@@ -424,9 +426,9 @@ namespace Microsoft.Xbox.Samples.Video.Controls.MasterPage
                              gamerName = gamer.Gamertag;
                              // A signed-in gamer with no picture gets their tag and no image
                              // below.
-                             if (gamer.GamerPicture != null)
+                             gamerpic = gamer.GamerPicture;
+                             if (gamerpic != null)
                              {
-                                 var gamerpic = gamer.GamerPicture;
                                  this.Dispatcher.BeginInvoke(
                                      delegate
                                      {
@@ -444,7 +446,7 @@ namespace Microsoft.Xbox.Samples.Video.Controls.MasterPage
                              }
                          }
 
-                         if (gamer == null || !gamer.IsSignedInToLive || gamer.GamerPicture == null)
+                         if (gamerpic == null)
                          {
                              this.Dispatcher.BeginInvoke(() =>
                              {
