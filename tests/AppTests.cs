@@ -208,13 +208,13 @@ namespace Microsoft.Xbox.Samples.Video.Tests
             using (RunningApp app = new RunningApp("Sample", null, "Alice"))
             {
                 var gamers = app.Get<ISignedInGamersProvider>();
+                Assert.True(app.RunUntil(() => app.Get<IAuthenticatedUserRepository>().AuthenticatedUser != null));
                 List<string> signedIn = new List<string>();
                 Messenger.Default.Register<XboxLiveUserSignedInMessage>(this, m => signedIn.Add(m.GamerTag));
                 SignedInGamer.SignIn("Bob", true);
                 Assert.Equal(new[] { "Bob" }, signedIn);
                 Assert.Equal(new[] { "Alice", "Bob" }, gamers.SignedInGamers.Select(g => g.Gamertag));
                 Assert.Null(gamers.GetSignedInGamer("Carol"));
-                Assert.True(app.RunUntil(() => app.Get<IAuthenticatedUserRepository>().AuthenticatedUser != null));
                 Assert.Equal("Alice", gamers.ApplicationOwnerUser.Gamertag);
                 Assert.True(gamers.SignedInGamersHaveXboxLiveAccess());
 
