@@ -5,6 +5,7 @@ using System.Windows;
 using GalaSoft.MvvmLight.Messaging;
 using Microsoft.AspNetCore.Builder;
 using Microsoft.Xbox.Controls;
+using Microsoft.Xbox.Samples.Video.Common.Authentication;
 using Microsoft.Xbox.Samples.Video.Common.InversionOfControl;
 using Microsoft.Xna.Framework.GamerServices;
 using Xunit;
@@ -29,7 +30,8 @@ namespace Microsoft.Xbox.Samples.Video.Tests
 
         /// <summary>
         /// Signs out whoever is signed in, signs the given gamers in (on Xbox Live) before the start,
-        /// and starts the App with the data family and launch data given.
+        /// and starts the App with the data family and launch data given. It waits until each gamer is
+        /// authenticated, so that no answer from the CMS reaches a later App.
         /// </summary>
         public RunningApp(string family = "Sample", string launchData = null, params string[] gamers)
         {
@@ -58,6 +60,7 @@ namespace Microsoft.Xbox.Samples.Video.Tests
             this.App.Launch(parameters);
             this.Frame.Navigated += (sender, e) => this.navigations.Add(e.Uri);
             this.RunUntil(() => false, 0.2);
+            this.RunUntil(() => this.Get<IAuthenticatedUserRepository>().AuthenticatedUserGamerTags().Count == gamers.Length);
         }
 
         public App App { get; private set; }
