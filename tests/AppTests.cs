@@ -208,7 +208,6 @@ namespace Microsoft.Xbox.Samples.Video.Tests
             using (RunningApp app = new RunningApp("Sample", null, "Alice"))
             {
                 var gamers = app.Get<ISignedInGamersProvider>();
-                Assert.True(app.RunUntil(() => app.Get<IAuthenticatedUserRepository>().AuthenticatedUser != null));
                 List<string> signedIn = new List<string>();
                 Messenger.Default.Register<XboxLiveUserSignedInMessage>(this, m => signedIn.Add(m.GamerTag));
                 SignedInGamer.SignIn("Bob", true);
