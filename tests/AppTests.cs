@@ -214,7 +214,7 @@ namespace Microsoft.Xbox.Samples.Video.Tests
                 Assert.Equal(new[] { "Bob" }, signedIn);
                 Assert.Equal(new[] { "Alice", "Bob" }, gamers.SignedInGamers.Select(g => g.Gamertag));
                 Assert.Null(gamers.GetSignedInGamer("Carol"));
-                Assert.True(app.RunUntil(() => app.Get<IAuthenticatedUserRepository>().AuthenticatedUserGamerTags().Count == 2));
+                Assert.True(app.RunUntil(() => app.Authentications == 2));
                 Assert.Equal("Alice", gamers.ApplicationOwnerUser.Gamertag);
                 Assert.True(gamers.SignedInGamersHaveXboxLiveAccess());
 

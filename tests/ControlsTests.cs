@@ -80,7 +80,7 @@ namespace Microsoft.Xbox.Samples.Video.Tests
                 Assert.NotNull(bar.GamerImage0);
 
                 SignedInGamer.SignIn("Bob", true);
-                Assert.True(app.RunUntil(() => bar.GamerImage1 != null));
+                Assert.True(app.RunUntil(() => bar.GamerImage1 != null && app.Authentications == 2));
                 Assert.Equal(Visibility.Visible, bar.GamerImage1Visibility);
                 SignedInGamer.SignOut("Bob");
                 Assert.True(app.RunUntil(() => bar.GamerImage1 == null));

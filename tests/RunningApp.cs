@@ -1,12 +1,13 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Threading;
 using System.Windows;
 using GalaSoft.MvvmLight.Messaging;
 using Microsoft.AspNetCore.Builder;
 using Microsoft.Xbox.Controls;
-using Microsoft.Xbox.Samples.Video.Common.Authentication;
 using Microsoft.Xbox.Samples.Video.Common.InversionOfControl;
+using Microsoft.Xbox.Samples.Video.Services.Messages;
 using Microsoft.Xna.Framework.GamerServices;
 using Xunit;
 using XboxApplication;
@@ -28,6 +29,8 @@ namespace Microsoft.Xbox.Samples.Video.Tests
 
         private readonly List<Uri> navigations = new List<Uri>();
 
+        private int authentications;
+
         /// <summary>
         /// Signs out whoever is signed in, signs the given gamers in (on Xbox Live) before the start,
         /// and starts the App with the data family and launch data given. It waits until each gamer is
@@ -41,6 +44,7 @@ namespace Microsoft.Xbox.Samples.Video.Tests
             }
 
             Messenger.Reset();
+            Messenger.Default.Register<UserAuthenticatedMessage>(this, m => Interlocked.Increment(ref this.authentications));
             this.App = new App();
             foreach (string gamertag in gamers)
             {
@@ -60,10 +64,19 @@ namespace Microsoft.Xbox.Samples.Video.Tests
             this.App.Launch(parameters);
             this.Frame.Navigated += (sender, e) => this.navigations.Add(e.Uri);
             this.RunUntil(() => false, 0.2);
-            this.RunUntil(() => this.Get<IAuthenticatedUserRepository>().AuthenticatedUserGamerTags().Count == gamers.Length);
+            this.RunUntil(() => this.Authentications == gamers.Length);
         }
 
         public App App { get; private set; }
+
+        /// <summary>
+        /// Gets how many gamers were authenticated since the start. It counts the messages that follow
+        /// each authentication, which come from a request's thread.
+        /// </summary>
+        public int Authentications
+        {
+            get { return Volatile.Read(ref this.authentications); }
+        }
 
         public XboxApplicationFrame Frame
         {
